@@ -90,7 +90,7 @@ public class ColorHSV
 						
 			// Example: h = 90, s = 1, v = 1 gives sector 1 and fraction 0.5, so p = 0, q = 0.5 and
 			// the colour is (0.5, 1, 0).
-			hTemp = this.h * (1/60f);
+			hTemp = (this.h % 360) * (1/60f);
 			sectorNumber = (int)Mathf.Floor(hTemp);
 			fractionalSector = hTemp - sectorNumber;
 			

@@ -46,7 +46,7 @@ public static class StringHelpers
 				string lineVal = string.Empty;
 				for (int i = 0; i < arr.Length; i++)
 				{
-					if ((lineVal.Length + arr[i].Length) < atColumn)
+					if (lineVal.Length == 0 || (lineVal.Length + arr[i].Length) < atColumn)
 					{
 						lineVal = lineVal + arr[i] + " ";
 					}

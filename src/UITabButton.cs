@@ -177,7 +177,7 @@ public class UITabButton : UITouchableElement
 
 				//play audio 
 				if(AudioManager.SharedInstance)
-					AudioManager.SharedInstance.PlayAudio("Button");
+					AudioManager.SharedInstance.PlayAudio("Button", null);
 
 				// The sound plays even when no processor is set; only the action is skipped.
 				if (m_centralisedProcessor != null)

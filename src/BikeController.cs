@@ -1,0 +1,71 @@
+using UnityEngine;
+
+/// <summary>
+/// The bike's state that the camera, sound, police, helicopter and sensors read, and its crash.
+/// </summary>
+public class BikeController : MonoBehaviour
+{
+	public float m_currentSpeed;
+	public float m_maxSpeed = 60.0f;
+	public Transform m_transform;
+	public WheelCollider m_wheelFL;
+	public BikeSoundController m_bikesound;
+
+	public bool m_isInTunnel;
+	public bool m_usingNitro;
+	public bool m_headStartActive;
+	public bool m_isBikeCollidingWithWall;
+
+	private Vector3 m_startPosition;
+	private Quaternion m_startRotation;
+
+	void Awake()
+	{
+		m_transform = transform;
+		m_startPosition = m_transform.position;
+		m_startRotation = m_transform.rotation;
+	}
+
+	void FixedUpdate()
+	{
+		m_currentSpeed = rigidbody.velocity.magnitude;
+	}
+
+	public bool IsShieldActivate()
+	{
+		// A Shield power-up is active while its object is in the scene and active.
+		return FindObjectOfType(typeof(Shield)) != null;
+	}
+
+	/// <summary>
+	/// Crashes the bike: the crash scene starts, the trigger catcher reports the crash, and the
+	/// vehicles of the current chunk stop following the bike.
+	/// </summary>
+	public void OnAccident()
+	{
+		GetComponent<CrashSceneController>().OnCrash(null);
+		GetComponent<TriggerCatcher>().m_isPlayerCrashed = true;
+		GetComponent<ChunkSensor>().m_currentChunk.OnCrash(gameObject);
+	}
+
+	public void ResetComponent()
+	{
+		enabled = true;
+		m_transform.position = m_startPosition;
+		m_transform.rotation = m_startRotation;
+		rigidbody.velocity = Vector3.zero;
+		rigidbody.angularVelocity = Vector3.zero;
+		m_currentSpeed = 0.0f;
+		m_isInTunnel = false;
+		m_usingNitro = false;
+		m_headStartActive = false;
+		m_isBikeCollidingWithWall = false;
+
+		// The crash switches the engine sound off.
+		if (m_bikesound)
+		{
+			m_bikesound.gameObject.SetActive(true);
+			m_bikesound.ResetComponent();
+		}
+	}
+}

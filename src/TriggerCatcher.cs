@@ -1,0 +1,65 @@
+using UnityEngine;
+
+/// <summary>
+/// Catches what the bike runs into: vehicles, poles and bombs crash it unless the shield is
+/// active, and a stumble lets the police close in.
+/// </summary>
+public class TriggerCatcher : MonoBehaviour
+{
+	/// <summary>
+	/// Set by BikeController.OnAccident, cleared for a new run.
+	/// </summary>
+	public bool m_isPlayerCrashed;
+
+	private BikeController m_bikeController;
+	private SaveMe m_saveMe;
+	private PolicePatrol m_policePatrol;
+
+	void Awake()
+	{
+		m_bikeController = GetComponent<BikeController>();
+		m_saveMe = GetComponent<SaveMe>();
+	}
+
+	void Start()
+	{
+		GameObject policePatrol = GameObject.Find("PolicePatrol");
+
+		if (policePatrol)
+		{
+			m_policePatrol = policePatrol.GetComponent<PolicePatrol>();
+		}
+	}
+
+	void OnTriggerEnter(Collider other)
+	{
+		// Nothing more is caught once the bike lies crashed.
+		if (m_isPlayerCrashed)
+			return;
+
+		string otherTag = other.gameObject.tag;
+
+		if (otherTag == Tags.c_aiCar || otherTag == Tags.c_policeCar || otherTag == Tags.c_pole || otherTag == Tags.c_bomb)
+		{
+			if (!m_bikeController.IsShieldActivate())
+			{
+				m_saveMe.ShowSaveMeController();
+				m_bikeController.OnAccident();
+			}
+		}
+		else if (otherTag == Tags.c_Stumble)
+		{
+			m_policePatrol.OnStumbling();
+		}
+	}
+
+	public bool IsPlayerCrashed()
+	{
+		return m_isPlayerCrashed;
+	}
+
+	public void ResetComponent()
+	{
+		m_isPlayerCrashed = false;
+	}
+}

@@ -1,0 +1,66 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Every button press reaches actionForButton, which acts on the button's name. It keeps the stack
+/// of open screens: only the top one shows.
+/// </summary>
+public class UICentralisedProcessor : MonoBehaviour
+{
+	public UIController m_ingameScreenUIController;
+	public UIController m_menuScreenUIController;
+	public UIController m_creditsScreenUIController;
+	public UIController m_powerupStoreUIController;
+	public UIController m_costumeStoreUIController;
+
+	private Stack<UIController> m_controllersStack = new Stack<UIController> ();
+
+	public void actionForButton (UIController parent, GameObject button)
+	{
+		switch (button.name) {
+		case ButtonsDB.cGeneral_BackBtn:
+		case ButtonsDB.cGeneral_SubMenuBackBtn:
+		case ButtonsDB.cStore_SubStoreBackBtn:
+			popController (parent);
+			break;
+		case ButtonsDB.cHome_MenuBtn:
+			pushController (parent, m_menuScreenUIController);
+			break;
+		case ButtonsDB.cMenu_AboutBtn:
+			pushController (parent, m_creditsScreenUIController);
+			break;
+		case ButtonsDB.cStore_PowerupsBtn:
+			pushController (parent, m_powerupStoreUIController);
+			break;
+		case ButtonsDB.cStore_CostumesBtn:
+			pushController (parent, m_costumeStoreUIController);
+			break;
+		case ButtonsDB.cResult_Restart:
+			(FindObjectOfType (typeof(ResetLevel)) as ResetLevel).Reset ();
+			break;
+		}
+	}
+
+	// Opens a screen over the current one, which hides until the new one is left. The first
+	// screen opened sits over the screen of the button that opened it.
+	public void pushController (UIController parent, UIController controller)
+	{
+		if (m_controllersStack.Count == 0 && parent != null)
+			m_controllersStack.Push (parent);
+		if (m_controllersStack.Count > 0)
+			m_controllersStack.Peek ().onExit ();
+		m_controllersStack.Push (controller);
+		controller.onEnter ();
+	}
+
+	// Hides the screen; when it is the top one, the screen below it shows again.
+	public void popController (UIController controller)
+	{
+		controller.onExit ();
+		if (m_controllersStack.Count > 0 && m_controllersStack.Peek () == controller) {
+			m_controllersStack.Pop ();
+			if (m_controllersStack.Count > 0)
+				m_controllersStack.Peek ().onEnter ();
+		}
+	}
+}

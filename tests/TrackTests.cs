@@ -1,0 +1,196 @@
+using System.Collections;
+using UnityEngine;
+using Xunit;
+
+public class TrackTests
+{
+	static GameObject Child(GameObject inParent, string inName, Vector3 inLocal)
+	{
+		GameObject go = new GameObject(inName);
+		go.transform.parent = inParent.transform;
+		go.transform.localPosition = inLocal;
+		return go;
+	}
+
+	static void Trigger(GameObject inParent, string inTag, Vector3 inLocal)
+	{
+		GameObject go = Child(inParent, inTag, inLocal);
+		go.tag = inTag;
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.size = new Vector3(20f, 4f, 0.5f);
+		box.isTrigger = true;
+	}
+
+	// A chunk as the level holds it: five lanes 3 apart of three waypoints, 10 apart, the last
+	// segment turned by inTurn degrees; start, end, post-end (behind the end) and power-up
+	// markers; enter and exit triggers.
+	static GameObject ChunkPrefab(float inTurn)
+	{
+		GameObject root = GameObject.CreatePrefab("Chunk");
+		Quaternion turn = Quaternion.Euler(0f, inTurn, 0f);
+		Vector3 end = new Vector3(0f, 0f, 10f) + turn * new Vector3(0f, 0f, 10f);
+		Vector3[] centres = { Vector3.zero, new Vector3(0f, 0f, 10f), end };
+		Quaternion[] heads = { Quaternion.identity, Quaternion.identity, turn };
+		GameObject[] lanes = new GameObject[5];
+		for (int l = 0; l < 5; l++)
+		{
+			lanes[l] = Child(root, "Lane" + l, Vector3.zero);
+			for (int k = 0; k < 3; k++)
+			{
+				Child(lanes[l], "P" + k, centres[k] + heads[k] * new Vector3((l - 2) * 3f, 0f, 0f));
+			}
+		}
+		GameObject[] markers = { Child(root, "Start", Vector3.zero), Child(root, "End", end),
+			Child(root, "PostEnd", end - turn * Vector3.forward), Child(root, "PowerUp", new Vector3(0f, 1f, 10f)) };
+		Trigger(root, "ChunkEnterTrigger", new Vector3(0f, 0f, 1f));
+		Trigger(root, "ChunkExitTrigger", end - turn * Vector3.forward);
+		CChunk chunk = root.AddComponent<CChunk>();
+		chunk.m_lanes = lanes;
+		chunk.m_PlacementMarkers = markers;
+		return root;
+	}
+
+	// A track element set with a car heading along the track and an oncoming one facing back.
+	static GameObject TrackElementSetPrefab()
+	{
+		GameObject root = GameObject.CreatePrefab("Traffic");
+		GameObject vehicles = Child(root, "Vehicles", Vector3.zero);
+		Child(vehicles, "Car", new Vector3(3f, 0f, 2f)).AddComponent<CVehicle>();
+		GameObject oncoming = Child(vehicles, "Oncoming", new Vector3(-3f, 0f, 18f));
+		oncoming.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+		oncoming.AddComponent<CVehicle>().m_isInOppDirection = true;
+		root.AddComponent<CTrackElementSet>().m_vehiclesContainer = vehicles;
+		return root;
+	}
+
+	static GameObject Prefab<T>(string inName) where T : Component
+	{
+		GameObject go = GameObject.CreatePrefab(inName);
+		go.AddComponent<T>();
+		return go;
+	}
+
+	static CChunkManager Manager(GameObject inChunkPrefab, int inStartChunks)
+	{
+		GameObject go = new GameObject("ChunkManager");
+		go.SetActive(false);
+		CChunkManager manager = go.AddComponent<CChunkManager>();
+		manager.m_chunkPrefabs = new GameObject[] { inChunkPrefab };
+		manager.m_propSetPrefabs = new GameObject[] { Prefab<CPropSet>("Props") };
+		manager.m_trackElementSetPrefabs = new GameObject[] { TrackElementSetPrefab() };
+		manager.m_powerUpPrefabs = new GameObject[] { Prefab<CPowerUp>("PowerUp") };
+		manager.m_startChunkCount = inStartChunks;
+		go.SetActive(true);
+		return manager;
+	}
+
+	static Vector3 LanePoint(CChunk inChunk, int inLane, bool inLast)
+	{
+		ArrayList points = inChunk.GetLanePoints((CChunk.eLaneType)inLane);
+		return ((Transform)points[inLast ? points.Count - 1 : 0]).position;
+	}
+
+	[Fact]
+	public void ManagerLaysChunksEndToEnd()
+	{
+		EngineLoop.Clear();
+		CChunkManager manager = Manager(ChunkPrefab(30f), 4);
+		Assert.Same(manager, CChunkManager.Instance);
+		for (int i = 0; i < 4; i++)
+		{
+			CChunk chunk = manager.GetChunkAtIndex(i);
+			Assert.Equal(i, chunk.chunkRunningIndex);
+			Assert.Equal(20f * i, chunk.distanceTillThisChunk, 3);
+			// The first chunk is laid empty; the others carry traffic placed on them.
+			Assert.Equal(i > 0, chunk.currentTrackElementSet != null);
+			if (i == 0)
+			{
+				continue;
+			}
+			Assert.True(Vector3.Distance(chunk.transform.position, chunk.currentTrackElementSet.transform.position) < 1e-3f);
+			CChunk prev = manager.GetChunkAtIndex(i - 1);
+			Assert.Same(chunk, prev.nextChunk);
+			for (int l = 0; l < 5; l++)
+			{
+				Assert.True(Vector3.Distance(LanePoint(prev, l, true), LanePoint(chunk, l, false)) < 1e-3f);
+			}
+		}
+		// Each chunk turns 30 degrees, so the fourth heads along x, and a distance along the track
+		// from the first chunk lands on it.
+		CChunk fourth = manager.GetChunkAtIndex(3);
+		Assert.True(Vector3.Distance(fourth.transform.forward, Vector3.right) < 1e-3f);
+		Vector3 expected = fourth.transform.position + Vector3.right * 5f;
+		Assert.True(Vector3.Distance(expected, manager.GetChunkAtIndex(0).GetPointAtDistance(65f)) < 1e-3f);
+	}
+
+	[Fact]
+	public void BikeCrossingChunksLoadsAheadAndRemovesBehind()
+	{
+		EngineLoop.Clear();
+		CChunkManager manager = Manager(ChunkPrefab(0f), 3);
+		CChunk first = manager.GetChunkAtIndex(0);
+		CChunk second = manager.GetChunkAtIndex(1);
+		CChunk third = manager.GetChunkAtIndex(2);
+		CTrackElementSet secondSet = second.currentTrackElementSet;
+		CPropSet secondProps = second.currentPropSet;
+
+		GameObject bike = new GameObject("Bike");
+		bike.tag = "Player";
+		bike.transform.position = new Vector3(0f, 0f, 5f);
+		bike.AddComponent<BoxCollider>();
+		bike.AddComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 20f);
+		ChunkSensor sensor = bike.AddComponent<ChunkSensor>();
+
+		// Three seconds at 20 take the bike from z 5 to 65: it leaves chunks 0, 1 and 2 (exits at
+		// 19, 39, 59) and enters chunk 3 (at 61).
+		EngineLoop.Run(3f);
+		Assert.Same(third, manager.GetChunkAtIndex(0));
+		Assert.Same(manager.GetChunkAtIndex(1), sensor.m_currentChunk);
+		Assert.Equal(3, sensor.m_currentChunk.chunkRunningIndex);
+		Assert.False(second.gameObject.activeSelf);
+		Assert.False(secondSet.gameObject.activeSelf);
+		Assert.False(secondProps.gameObject.activeSelf);
+		Assert.Null(secondProps.transform.parent);
+		// Three chunks were loaded ahead; the last one is the first chunk taken back from the pool.
+		CChunk last = manager.GetChunkAtIndex(3);
+		Assert.Same(first, last);
+		Assert.True(last.gameObject.activeSelf);
+		Assert.Equal(5, last.chunkRunningIndex);
+		Assert.Equal(100f, last.distanceTillThisChunk, 3);
+		Assert.True(Vector3.Distance(new Vector3(0f, 0f, 100f), last.transform.position) < 1e-3f);
+		Assert.NotNull(last.currentTrackElementSet);
+	}
+
+	[Fact]
+	public void VehiclesDriveAfterTheirDelayAndStopBehindACrash()
+	{
+		EngineLoop.Clear();
+		CChunkManager manager = Manager(ChunkPrefab(0f), 2);
+		CChunk chunk = manager.GetChunkAtIndex(1);
+		Transform car = chunk.currentTrackElementSet.transform.Find("Vehicles/Car");
+		Transform oncoming = chunk.currentTrackElementSet.transform.Find("Vehicles/Oncoming");
+
+		EngineLoop.Run(0.05f);
+		Assert.Equal(22f, car.position.z, 3);
+		Assert.Equal(38f, oncoming.position.z, 3);
+		EngineLoop.Run(0.45f);
+		Assert.InRange(car.position.z, 25f, 27f);
+		Assert.InRange(oncoming.position.z, 33f, 35f);
+
+		// A crash at z 30 stops the car behind the bike; the oncoming one ahead drives on.
+		GameObject bike = new GameObject("Bike");
+		bike.transform.position = new Vector3(0f, 0f, 30f);
+		chunk.OnCrash(bike);
+		float carZ = car.position.z, oncomingZ = oncoming.position.z;
+		EngineLoop.Run(0.5f);
+		Assert.Equal(carZ, car.position.z, 3);
+		Assert.InRange(oncomingZ - oncoming.position.z, 4f, 6f);
+
+		// A new run lays the track again: the car stands back in place, then drives at its speed.
+		manager.ResetComponent();
+		EngineLoop.Run(0.15f);
+		Assert.InRange(car.position.z, 22f, 22.6f);
+		EngineLoop.Run(0.5f);
+		Assert.InRange(car.position.z, 26f, 28f);
+	}
+}
