@@ -17,6 +17,8 @@ public class Magnet : MonoBehaviour {
 	void Start () 
 	{
 		m_bikeTransform = GameObject.FindGameObjectWithTag("Player").transform;
+		// Coins that touch the magnet are pulled toward the bike.
+		Movebytransfrom.m_targetTransform = m_bikeTransform;
 		// Placed 5 units ahead of the bike once; it does not follow it here.
 		transform.position = m_bikeTransform.position + m_bikeTransform.forward * 5.0f;
 	}

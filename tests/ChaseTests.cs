@@ -225,7 +225,7 @@ public class ChaseTests
 	}
 
 	[Fact]
-	public void PoliceCloseInOnAStumbleLungeAndFallBackAndStopAfterASecond()
+	public void PoliceCloseInOnAStumbleLungeFallBackKeepClearOnNitroAndStopAfterASecond()
 	{
 		Stage s = new Stage();
 		Transform p = s.pp.transform, b = s.bike.transform;
@@ -238,6 +238,13 @@ public class ChaseTests
 		EngineLoop.Run(2.5f);
 		Stage.Near(1.2f, b.position.z - p.position.z);
 		Assert.All(s.pp.m_patrolVehicles, v => Stage.Near(0f, v.localPosition.z, 0.01f));
+		// Nitro holds them 2 further back, stumble or not.
+		s.bc.m_usingNitro = true;
+		s.pp.OnStumbling();
+		EngineLoop.Run(2f);
+		Stage.Near(3.2f, b.position.z - p.position.z);
+		s.bc.m_usingNitro = false;
+		EngineLoop.Run(2f);
 		// A stumble during a stumble ends the chase: the group is no longer placed.
 		s.pp.OnStumbling();
 		s.pp.OnStumbling();
@@ -274,6 +281,22 @@ public class ChaseTests
 			Assert.Null(s.heli.m_bomb.transform.parent);
 		else
 			Assert.True(s.heli.m_explosion.activeSelf);
+	}
+
+	[Fact]
+	public void RocketExplodingNextToTheBikeCrashesIt()
+	{
+		Stage s = new Stage();
+		s.heli.m_RocketDistance = 0;
+		s.heli.m_rocketExplosionDistance = 5;
+		EngineLoop.Run(0.5f);
+		s.heli.gameObject.SetActive(true);
+		s.heli.Init(CHeli.eAttackType.AT_ROCKET, s.ha);
+		EngineLoop.Run(3f);
+		Assert.True(s.heli.m_explosion.activeSelf);
+		Assert.True(s.bike.GetComponent<TriggerCatcher>().IsPlayerCrashed());
+		Assert.True(s.bike.GetComponent<SaveMe>().m_saveMeUIController.gameObject.activeSelf);
+		Assert.True(Time.timeScale < 0.8f);
 	}
 
 	[Theory]

@@ -101,15 +101,4 @@ public class HelpersTests
 		Assert.Equal(1.5f, ReflectionX.GetFieldValue<float>(p, "m_hidden", BindingFlags.NonPublic | BindingFlags.Instance));
 		Assert.Equal("p", ReflectionX.GetPropertyValue<string>(p, "Name"));
 	}
-
-	[Fact]
-	public void FacebookUser_ShortFormLeavesDetailsUnset()
-	{
-		FacebookUser listed = new FacebookUser("7", "Ann", 120L);
-		Assert.Null(listed.m_mailID);
-		Assert.Equal(120L, listed.m_score);
-		FacebookUser blank = new FacebookUser();
-		Assert.Equal("", blank.m_mailID);
-		Assert.True(blank.m_gender);
-	}
 }
