@@ -1,7 +1,6 @@
-// The start of the game. This program does the engine's part: the levels' scenes are not written,
-// so it lays out in code the objects each level holds, wired as the Inspector would, runs the
-// engine loop, sends the player's touches and prints one line for each thing the game's own code
-// brings about. Lines starting with ">" are what the host itself does.
+// The start: this program does the engine's part. The scenes are not written, so it lays out in
+// code the objects each level holds, wired as the Inspector would, runs the loop, sends the
+// touches and prints a line for each thing the game's code brings about ("> " lines: the host).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,63 +16,51 @@ static class Program
 	static ChunkSensor s_sensor;
 	static CHeli s_heli;
 	static string s_heliState;
+	static bool s_blast;
 	static float s_crashTime = -1f, s_nextReport;
+	static Vector3 s_crashSpot;
 
 	static void Main()
 	{
 		// A fixed seed, so each run tells the same story.
-		Random.seed = int.Parse(System.Environment.GetEnvironmentVariable("SEED") ?? "3");
+		Random.seed = 15;
 		EngineLoop.LevelLoaded = OnLevelLoaded;
 		ChunkSensor.OnChunkEnter += () => Say("bike enters chunk #" + s_sensor.m_currentChunk.chunkRunningIndex);
 
-		// The engine opens the first level of the build.
+		// The engine opens the first level of the build; the player looks round the menus.
 		Application.LoadLevel("UI");
 		Run(0.5f);
 		Tap(ButtonsDB.cStore_PowerupsBtn);
-		Run(0.5f);
-		Transform rows = GameObject.Find("PowerupStore/List/Rows").transform;
 		List<string> items = new List<string>();
-		foreach (Transform row in rows) items.Add((string)row.GetComponent<UIScrollViewSubView>().property["name"]);
+		foreach (Transform row in GameObject.Find("PowerupStore/List/Rows").transform)
+			items.Add((string)row.GetComponent<UIScrollViewSubView>().property["name"]);
 		Say("power-up store lists " + string.Join(", ", items));
 		Tap(ButtonsDB.cStore_SubStoreBackBtn);
-		Run(0.5f);
 		Tap(ButtonsDB.cHome_MenuBtn);
-		Run(0.5f);
 		Tap(ButtonsDB.cMenu_AboutBtn);
-		RunWhile(() => GameObject.Find("Credits") != null, 15f);
-		Run(0.5f);
+		Run(15f, () => GameObject.Find("Credits") != null);
 
-		// No button of the menus starts a run (UICentralisedProcessor has no action for the play
-		// button), so the host asks for the "Game" level through the loading screen itself.
-		Say("> SceneLoader.LoadScene(\"Game\")");
-		SceneLoader.LoadScene("Game");
-		RunWhile(() => Application.loadedLevelName != "Game", 5f);
+		// The play button starts a run: the "Game" level, through the loading screen.
+		Tap(ButtonsDB.cGeneral_PlayBtn);
+		Run(5f, () => Application.loadedLevelName != "Game");
 
 		// The rider's throttle: no script of the game drives the bike, the host gives it its speed.
 		Say("> the bike rides at 20 m/s");
 		s_bike.rigidbody.velocity = s_bike.forward * 20f;
-		RunWhile(() => s_crashTime < 0f, 70f);
-		// The crash scene plays in slow motion on real time.
-		RunWhile(() => Time.realtimeSinceStartup - s_crashTime < 6f, 6f);
+		Run(70f, () => s_crashTime < 0f);
+		// The crash scene plays in slow motion, on real time.
+		Run(6f);
 		Say("run over; sessions played: " + ControlSystem.SharedInstance().getTotalGamesPlayed());
 	}
 
-	// ---- The loop -------------------------------------------------------------------------------
-
-	static void Tick()
+	// Frames of 1/60 s for at most the given time, while the condition holds.
+	static void Run(float seconds, System.Func<bool> going = null)
 	{
-		EngineLoop.Frame(1f / 60f);
-		Observe();
-	}
-
-	static void Run(float seconds)
-	{
-		for (int i = 0; i < Mathf.RoundToInt(seconds * 60f); i++) Tick();
-	}
-
-	static void RunWhile(System.Func<bool> condition, float maxSeconds)
-	{
-		for (int i = 0; i < maxSeconds * 60f && condition(); i++) Tick();
+		for (int i = 0; i < seconds * 60f && (going == null || going()); i++)
+		{
+			EngineLoop.Frame(1f / 60f);
+			Observe();
+		}
 	}
 
 	static void Say(string text)
@@ -81,7 +68,7 @@ static class Program
 		System.Console.WriteLine("{0,7:0.00}s  {1}", Time.time, text);
 	}
 
-	// A finger touching the button and lifting off it, through the UI camera.
+	// A finger touching the button and lifting off it, seen through the UI camera; then a pause.
 	static void Tap(string button)
 	{
 		Say("> tap " + button);
@@ -89,14 +76,14 @@ static class Program
 		foreach (TouchPhase phase in new TouchPhase[] { TouchPhase.Began, TouchPhase.Ended })
 		{
 			Input.SetTouches(new Touch { position = new Vector2(p.x, p.y), phase = phase, tapCount = 1 });
-			Tick();
+			Run(1f / 60f);
 		}
+		Run(0.5f);
 	}
-
-	// ---- Watching the game ----------------------------------------------------------------------
 
 	static void Observe()
 	{
+		if (s_bike != null) ObserveRun();
 		foreach (UIController screen in new List<UIController>(s_screens.Keys))
 		{
 			bool shown = screen != null && screen.gameObject.activeSelf;
@@ -112,9 +99,11 @@ static class Program
 				Say((source.m_SourceType == AudioSourceComponent.Audiotype.Music ? "music started: " : "sound: ") + source.audio.clip.name);
 			s_playing[source.audio] = source.audio.isPlaying;
 		}
-		if (s_bike == null) return;
+	}
 
-		// Chunks laid from the pool and given back to it.
+	// The run: track, helicopter, crash, and now and then the chase's distances.
+	static void ObserveRun()
+	{
 		HashSet<CChunk> laid = new HashSet<CChunk>();
 		foreach (Object o in Object.FindObjectsOfType(typeof(CChunk)))
 		{
@@ -122,7 +111,7 @@ static class Program
 			int index;
 			laid.Add(chunk);
 			if (!s_chunks.TryGetValue(chunk, out index) || index != chunk.chunkRunningIndex)
-				Say("chunk #" + chunk.chunkRunningIndex + " laid at z " + chunk.transform.position.z.ToString("0") + (chunk.currentTrackElementSet != null ? " with traffic" : ""));
+				Say("chunk #" + chunk.chunkRunningIndex + " laid at z " + chunk.transform.position.z + (chunk.currentTrackElementSet != null ? " with traffic" : ""));
 			s_chunks[chunk] = chunk.chunkRunningIndex;
 		}
 		foreach (CChunk chunk in new List<CChunk>(s_chunks.Keys))
@@ -130,6 +119,18 @@ static class Program
 			if (laid.Contains(chunk)) continue;
 			Say("chunk #" + s_chunks[chunk] + " removed");
 			s_chunks.Remove(chunk);
+		}
+
+		bool blast = s_heli.m_explosion.activeSelf;
+		Vector3 off = s_heli.m_explosion.transform.position - s_bike.position;
+		if (blast && !s_blast) Say("rocket exploded " + off.z.ToString("0") + " m ahead of the bike, " + Mathf.Abs(off.x).ToString("0") + " m aside");
+		s_blast = blast;
+
+		if (s_crashTime < 0f && s_catcher.IsPlayerCrashed())
+		{
+			s_crashTime = s_nextReport = Time.realtimeSinceStartup;
+			s_crashSpot = s_bike.position;
+			Say("CRASH at z " + s_bike.position.z.ToString("0") + ": notice \"" + s_notice.text + "\", time scale " + Time.timeScale.ToString("0.00"));
 		}
 
 		string heli = s_heli.gameObject.activeSelf ? s_heli.m_state.ToString().Substring(3).Replace('_', ' ').ToLower() : "gone";
@@ -140,24 +141,16 @@ static class Program
 			s_heliState = heli;
 		}
 
-		if (s_crashTime < 0f && s_catcher.IsPlayerCrashed())
-		{
-			s_crashTime = Time.realtimeSinceStartup;
-			s_nextReport = s_crashTime;
-			Say("CRASH at z " + s_bike.position.z.ToString("0") + ": notice \"" + s_notice.text + "\", time scale " + Time.timeScale.ToString("0.00"));
-		}
-		if (Time.realtimeSinceStartup >= s_nextReport)
-		{
-			s_nextReport += s_crashTime < 0f ? 5f : 1f;
-			Say(string.Format("police {0:0.0} m from the bike, camera {1:0.0} m, time scale {2:0.00}",
-				Vector3.Distance(s_police.position, s_bike.position), Vector3.Distance(s_camera.position, s_bike.position), Time.timeScale));
-		}
+		if (Time.realtimeSinceStartup < s_nextReport) return;
+		s_nextReport += s_crashTime < 0f ? 4f : 1f;
+		Vector3 spot = s_crashTime < 0f ? s_bike.position : s_crashSpot;
+		Say(string.Format("police {0:0.0} m and camera {1:0.0} m from the {2}, time scale {3:0.00}", Vector3.Distance(s_police.position, spot),
+			Vector3.Distance(s_camera.position, spot), s_crashTime < 0f ? "bike" : "crash spot", Time.timeScale));
 	}
-
-	// ---- The levels -----------------------------------------------------------------------------
 
 	static void OnLevelLoaded(string level)
 	{
+		// The loading screen lasts one frame here; its caption is read as the level changes.
 		if (level == "Game") Say("loading screen showed \"" + s_loadingCaption.text.Replace('\n', ' ') + "\"");
 		Say("level loaded: " + level);
 		s_screens.Clear();
@@ -170,19 +163,15 @@ static class Program
 	// Level "UI": the 2D camera, touch input, the audio, the processor and its screens.
 	static void LayOutMenus()
 	{
-		GameObject cam = Off(Constants.cUI_OrthoCameraName, null, 0, 0, -100);
+		GameObject cam = Go(Constants.cUI_OrthoCameraName, null, 0, 0, -100);
 		Camera view = cam.AddComponent<Camera>();
 		view.orthographic = true;
 		cam.AddComponent<OrthoCamera>();
-		cam.SetActive(true);
-		GameObject input = Off("TouchInputManager");
-		TouchInputManager touch = input.AddComponent<TouchInputManager>();
+		TouchInputManager touch = new GameObject("TouchInputManager").AddComponent<TouchInputManager>();
 		touch.mainCamera = view;
 		touch.layersAllowedToTouch = 1 << LayerMask.NameToLayer("UI");
-		input.SetActive(true);
 
-		GameObject audio = Off("AudioManager");
-		Audio(audio, AudioManager.eScene.Menu);
+		GameObject audio = Audio(AudioManager.eScene.Menu);
 		Sound(audio, AudioLibrary.c_MenuBg_Music, 60f, true, true, true);
 		Sound(audio, AudioLibrary.c_Button_Sfx, 0.2f, false, false, false);
 		audio.SetActive(true);
@@ -191,21 +180,21 @@ static class Program
 		UIController home = Screen<MainMenuUIController>("Home");
 		Tab(ButtonsDB.cStore_PowerupsBtn, home, -200, 0);
 		Tab(ButtonsDB.cHome_MenuBtn, home, 200, 0);
-		MenuUIController menu = Screen<MenuUIController>("MenuScreen");
-		menu.m_subUIControllers = menu.gameObject;
-		Tab(ButtonsDB.cMenu_AboutBtn, menu, 0, 100);
+		processor.m_menuScreenUIController = Screen<MenuUIController>("MenuScreen");
+		Tab(ButtonsDB.cMenu_AboutBtn, processor.m_menuScreenUIController, 0, 100);
+		Tab(ButtonsDB.cGeneral_PlayBtn, processor.m_menuScreenUIController, 0, -100);
 
 		// The power-up store: its list makes one row from the row prefab per item of the store data.
 		PowerupUIController store = Screen<PowerupUIController>("PowerupStore");
 		GameObject row = GameObject.CreatePrefab("PowerupRow");
 		row.AddComponent<UIScrollViewSubView>();
-		UIVerticalScrollView list = Go("List", store.transform, 0, 200).AddComponent<UIVerticalScrollView>();
+		UIVerticalScrollView list = store.m_PowerupScrollView = Go("List", store.transform, 0, 200).AddComponent<UIVerticalScrollView>();
 		list.m_subviewGO = row;
 		list.subviewsParentGO = Go("Rows", list.transform);
 		list.m_subViewHeight = 60;
 		list.m_horizontalShiftPerUnitHeightShift = 0.1f;
-		store.m_PowerupScrollView = list;
 		Tab(ButtonsDB.cStore_SubStoreBackBtn, store, 0, -280);
+		processor.m_powerupStoreUIController = store;
 
 		// The credits: a text panel that scrolls up and out.
 		CreditsUIController credits = Screen<CreditsUIController>("Credits");
@@ -213,9 +202,6 @@ static class Program
 		credits.m_speed = 300;
 		credits.m_startWait = 1;
 		credits.m_limitEnd = 640;
-
-		processor.m_menuScreenUIController = menu;
-		processor.m_powerupStoreUIController = store;
 		processor.m_creditsScreenUIController = credits;
 		home.gameObject.SetActive(true);
 	}
@@ -223,15 +209,13 @@ static class Program
 	// Level "LoadingScene": the caption and the bar of the loading screen.
 	static void LayOutLoadingScreen()
 	{
-		GameObject screen = Off("LoadingScreen");
-		SceneLoader loader = screen.AddComponent<SceneLoader>();
-		loader.m_LoadingText = s_loadingCaption = Go("Caption", screen.transform).AddComponent<TextMesh>();
-		loader.m_LoadingBar = Go("Bar", screen.transform).transform;
-		screen.SetActive(true);
+		SceneLoader loader = new GameObject("LoadingScreen").AddComponent<SceneLoader>();
+		loader.m_LoadingText = s_loadingCaption = Go("Caption", loader.transform).AddComponent<TextMesh>();
+		loader.m_LoadingBar = Go("Bar", loader.transform).transform;
 	}
 
 	// Level "Game". Each root is switched on after its fields are set, in an order that lets every
-	// script find what it looks up in Awake.
+	// script find what it looks up in Awake; GameController's Start runs before those reading the bike.
 	static void LayOutGame()
 	{
 		// The screens: the in-game screen with its crash notice, and the SaveMe offer.
@@ -248,23 +232,20 @@ static class Program
 		UIController saveMe = Screen<UIController>("SaveMeScreen");
 
 		// The music: the opening track, then the looping one, and the crash track.
-		GameObject audio = Off("AudioManager");
-		Audio(audio, AudioManager.eScene.Game);
+		GameObject audio = Audio(AudioManager.eScene.Game);
 		Sound(audio, AudioLibrary.c_Bg_InitialBgMusic, 8f, true, false, false);
 		Sound(audio, AudioLibrary.c_Bg_Music_High, 40f, true, true, false);
 		Sound(audio, AudioLibrary.c_Bg_Crash, 20f, true, false, false);
 		audio.SetActive(true);
 
-		GameObject controller = Off("GameController");
-		GameController game = controller.AddComponent<GameController>();
-		controller.SetActive(true);
+		GameController game = new GameObject("GameController").AddComponent<GameController>();
 
 		// The track: chunks, prop sets and track element sets come from their prefabs.
 		GameObject track = Off("CChunkManager");
 		CChunkManager chunks = track.AddComponent<CChunkManager>();
-		chunks.m_chunkPrefabs = new GameObject[] { ChunkPrefab() };
 		GameObject props = GameObject.CreatePrefab("Props");
 		props.AddComponent<CPropSet>();
+		chunks.m_chunkPrefabs = new GameObject[] { ChunkPrefab() };
 		chunks.m_propSetPrefabs = new GameObject[] { props };
 		chunks.m_trackElementSetPrefabs = new GameObject[] { TrafficPrefab() };
 		track.SetActive(true);
@@ -272,58 +253,53 @@ static class Program
 		// The helicopter is switched on first, so it wakes before HelicopterAttack hides it.
 		GameObject h = Off("Helicopter");
 		h.AddComponent<AudioSource>().playOnAwake = false;
-		s_heli = h.AddComponent<CHeli>();
-		s_heli.m_topRotar = Go("Rotor", h.transform, 0, 1);
-		s_heli.m_bomb = Go("Bomb", h.transform, 0, -1);
-		s_heli.m_bomb.AddComponent<Bomb>();
-		s_heli.m_bomb.AddComponent<Rigidbody>().isKinematic = true;
-		Box(s_heli.m_bomb, Vector3.zero, Vector3.one, true, Tags.c_bomb);
-		s_heli.m_bombGlow = Go("BombGlow", h.transform);
-		s_heli.m_rocket = Go("Rocket", h.transform, 0, -0.5f);
-		s_heli.m_rocketGlow = Go("RocketGlow", s_heli.m_rocket.transform);
-		s_heli.m_rocketFire = Go("RocketFire", s_heli.m_rocket.transform);
-		s_heli.m_rocketTarget = Go("RocketTarget", h.transform);
-		s_heli.m_explosion = Go("Explosion", h.transform);
-		s_heli.m_explosion.AddComponent<ParticleSystem>();
-		AudioSource boom = s_heli.m_explosion.AddComponent<AudioSource>();
-		boom.playOnAwake = false;
-		boom.clip = Clip("Explosion", 1.5f);
-		s_heli.m_heightRange = new Vector2(4, 12);
-		s_heli.m_dropDownSpeed = s_heli.m_goUpSpeed = 8;
-		s_heli.m_distanceFromBike = 15;
-		s_heli.m_attackWaitTimeBomb = s_heli.m_attackWaitTimeRocket = new Vector2(1, 2);
-		s_heli.m_postAttackWaitTime = new Vector2(1, 1.5f);
-		s_heli.m_rockectTargetLaneChangeInterval = new Vector2(0.5f, 1);
-		s_heli.m_RocketDistance = 8;
-		s_heli.m_rocketSpeed = 30;
-		s_heli.m_rocketExplosionDistance = float.Parse(System.Environment.GetEnvironmentVariable("RED") ?? "8");
+		CHeli heli = s_heli = h.AddComponent<CHeli>();
+		heli.m_topRotar = Go("Rotor", h.transform, 0, 1);
+		heli.m_bomb = Go("Bomb", h.transform, 0, -1);
+		heli.m_bomb.AddComponent<Bomb>();
+		heli.m_bomb.AddComponent<Rigidbody>().isKinematic = true;
+		Box(heli.m_bomb, Vector3.zero, Vector3.one, true, Tags.c_bomb);
+		heli.m_bombGlow = Go("BombGlow", h.transform);
+		heli.m_rocket = Go("Rocket", h.transform, 0, -0.5f);
+		heli.m_rocketGlow = Go("RocketGlow", heli.m_rocket.transform);
+		heli.m_rocketFire = Go("RocketFire", heli.m_rocket.transform);
+		heli.m_rocketTarget = Go("RocketTarget", h.transform);
+		heli.m_explosion = Go("Explosion", h.transform);
+		heli.m_explosion.AddComponent<ParticleSystem>();
+		heli.m_explosion.AddComponent<AudioSource>().playOnAwake = false;
+		heli.m_heightRange = new Vector2(4, 12);
+		heli.m_dropDownSpeed = heli.m_goUpSpeed = heli.m_RocketDistance = 8;
+		heli.m_distanceFromBike = 15;
+		heli.m_attackWaitTimeBomb = heli.m_attackWaitTimeRocket = new Vector2(1, 2);
+		heli.m_postAttackWaitTime = heli.m_rockectTargetLaneChangeInterval = new Vector2(0.5f, 1.5f);
+		heli.m_rocketSpeed = 30;
+		heli.m_rocketExplosionDistance = 4.6f;
 		h.SetActive(true);
 		s_heliState = "gone";
 		GameObject attack = Off("HelicopterAttack");
-		attack.AddComponent<HelicopterAttack>().m_helicopter = h;
+		HelicopterAttack heliAttack = attack.AddComponent<HelicopterAttack>();
+		heliAttack.m_helicopter = h;
+		heliAttack.m_spawnTimeDelaySinceLastSpawn = 100;
 		attack.SetActive(true);
 
 		// The police patrol: Ali and Jai ride behind the bike.
-		GameObject police = Off("PolicePatrol");
-		PolicePatrol patrol = police.AddComponent<PolicePatrol>();
-		patrol.m_patrolVehicles = new Transform[] { Go("Ali", police.transform, -0.6f).transform, Go("Jai", police.transform, 0.6f).transform };
+		PolicePatrol patrol = new GameObject("PolicePatrol").AddComponent<PolicePatrol>();
+		s_police = patrol.transform;
+		patrol.m_patrolVehicles = new Transform[] { Go("Ali", s_police, -0.6f).transform, Go("Jai", s_police, 0.6f).transform };
 		foreach (Transform rider in patrol.m_patrolVehicles) rider.gameObject.AddComponent<PatrolVehicle>();
-		police.SetActive(true);
-		s_police = police.transform;
 
 		// The main camera chases the bike.
-		GameObject cam = Off("Main Camera");
-		cam.tag = Tags.c_mainCamera;
-		BikeFollower follower = cam.AddComponent<BikeFollower>();
-		follower.m_CameraUsedToFollowBike = cam.AddComponent<Camera>();
+		BikeFollower follower = new GameObject("Main Camera").AddComponent<BikeFollower>();
+		follower.tag = Tags.c_mainCamera;
+		follower.m_CameraUsedToFollowBike = follower.gameObject.AddComponent<Camera>();
 		follower.m_MinDistanceAwayFromTargetBy = 4;
 		follower.m_MaxDistanceAwayFromTargetBy = 7;
 		follower.m_FollowerIsAboveFromTargetBy = 2;
-		cam.SetActive(true);
-		s_camera = cam.transform;
+		s_camera = follower.transform;
 
 		// The bike with its rider "Aamir" and its engine sound; GameController holds it as bike 0.
-		GameObject bike = Off("Bike", null, 0, 0, 5);
+		GameObject bike = Off("Bike");
+		bike.transform.position = new Vector3(0, 0, 5);
 		bike.tag = Tags.c_Player;
 		bike.AddComponent<Rigidbody>();
 		Box(bike, new Vector3(0, 0.65f, 0), new Vector3(0.6f, 1.2f, 1.6f), false, null);
@@ -337,14 +313,11 @@ static class Program
 		parts.m_CrashControllerRef = bike.AddComponent<CrashSceneController>();
 		parts.m_ChunckSensorRef = s_sensor = bike.AddComponent<ChunkSensor>();
 		GameObject aamir = Go("Aamir", bike.transform, 0, 0.8f);
-		aamir.AddComponent<Biped>().m_ragdollHierarchy = new Transform[] { Go("Pelvis", aamir.transform).transform, Go("Head", aamir.transform, 0, 0.7f).transform };
-		BikeSoundController engine = Go("EngineSound", bike.transform).AddComponent<BikeSoundController>();
+		aamir.AddComponent<Biped>().m_ragdollHierarchy = new Transform[] { Go("Pelvis", aamir.transform).transform };
+		BikeSoundController engine = bc.m_bikesound = Go("EngineSound", bike.transform).AddComponent<BikeSoundController>();
 		engine.m_BikeController = bc;
-		engine.m_D = Clip("EngineD", 2f);
-		engine.m_E = Clip("EngineE", 2f);
-		engine.m_L = Clip("EngineL", 2f);
+		engine.m_D = engine.m_E = engine.m_L = Clip("Engine", 2f);
 		engine.m_WallCollision = Clip("WallScrape", 1f);
-		bc.m_bikesound = engine;
 		game.m_bikes = new BikeEssentialComponents[] { parts };
 		bike.SetActive(true);
 		s_bike = bike.transform;
@@ -364,13 +337,12 @@ static class Program
 			for (int p = 0; p <= 10; p++) Go("Point" + p, chunk.m_lanes[i].transform, 0, 0, p * 10);
 		}
 		chunk.m_PlacementMarkers = new GameObject[] { Go("Start", c.transform), Go("End", c.transform, 0, 0, 100), Go("PostEnd", c.transform, 0, 0, 90) };
-		int road = LayerMask.NameToLayer("Road");
 		chunk.m_collider = Box(Go("Road", c.transform), new Vector3(0, -0.5f, 50), new Vector3(12, 1, 100), false, null);
-		chunk.m_collider.gameObject.layer = road;
-		Box(Go("LeftWall", c.transform, -6.5f), new Vector3(0, 4, 50), new Vector3(1, 8, 100), false, null).gameObject.layer = road;
-		Box(Go("RightWall", c.transform, 6.5f), new Vector3(0, 4, 50), new Vector3(1, 8, 100), false, null).gameObject.layer = road;
-		Box(Go("EnterTrigger", c.transform, 0, 0, 1), new Vector3(0, 2, 0), new Vector3(12, 4, 1), true, Tags.c_ChunkEnterTrigger);
-		Box(Go("ExitTrigger", c.transform, 0, 0, 99), new Vector3(0, 2, 0), new Vector3(12, 4, 1), true, Tags.c_ChunkExitTrigger);
+		GameObject[] road = { chunk.m_collider.gameObject, Go("LeftWall", c.transform, -6.5f), Go("RightWall", c.transform, 6.5f) };
+		for (int i = 0; i < 3; i++) road[i].layer = LayerMask.NameToLayer("Road");
+		for (int i = 1; i < 3; i++) Box(road[i], new Vector3(0, 4, 50), new Vector3(1, 8, 100), false, null);
+		Box(Go("EnterTrigger", c.transform, 0, 2, 1), Vector3.zero, new Vector3(12, 4, 1), true, Tags.c_ChunkEnterTrigger);
+		Box(Go("ExitTrigger", c.transform, 0, 2, 99), Vector3.zero, new Vector3(12, 4, 1), true, Tags.c_ChunkExitTrigger);
 		return c;
 	}
 
@@ -391,8 +363,6 @@ static class Program
 		return set;
 	}
 
-	// ---- Scene-building helpers -----------------------------------------------------------------
-
 	static GameObject Go(string name, Transform parent = null, float x = 0, float y = 0, float z = 0)
 	{
 		GameObject go = new GameObject(name);
@@ -401,11 +371,10 @@ static class Program
 		return go;
 	}
 
-	// A switched-off root: the components added to it wake when it is switched on, after their
-	// fields are set, as a scene's objects do.
-	static GameObject Off(string name, Transform parent = null, float x = 0, float y = 0, float z = 0)
+	// A switched-off object: its components wake when it is switched on, after their fields are set.
+	static GameObject Off(string name)
 	{
-		GameObject go = Go(name, parent, x, y, z);
+		GameObject go = new GameObject(name);
 		go.SetActive(false);
 		return go;
 	}
@@ -440,7 +409,7 @@ static class Program
 	{
 		GameObject go = Go(name, screen.transform, x, y);
 		Mesh quad = new Mesh();
-		quad.vertices = new Vector3[] { new Vector3(-80, -30, 0), new Vector3(80, -30, 0), new Vector3(-80, 30, 0), new Vector3(80, 30, 0) };
+		quad.vertices = new Vector3[] { new Vector3(-80, -30), new Vector3(80, -30), new Vector3(-80, 30), new Vector3(80, 30) };
 		go.AddComponent<MeshFilter>().mesh = quad;
 		UITabButton tab = go.AddComponent<UITabButton>();
 		tab.GetComponent<BoxCollider>().size = new Vector3(160, 60, 1);
@@ -448,16 +417,18 @@ static class Program
 		tab.m_labelText = name;
 	}
 
-	// The audio manager's settings, with fade curves from silence to full and back.
-	static void Audio(GameObject go, AudioManager.eScene scene)
+	// The (switched-off) audio manager, with music fade curves from silence to full and back.
+	static GameObject Audio(AudioManager.eScene scene)
 	{
+		GameObject go = Off("AudioManager");
 		AudioManager manager = go.AddComponent<AudioManager>();
 		manager.m_CurrentScene = scene;
 		manager.m_Settings.m_MusicFadeInCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
 		manager.m_Settings.m_MusicFadeOutCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0));
+		return go;
 	}
 
-	// One of the audio manager's sources, named after its clip as AudioLibrary names it.
+	// One of the audio manager's sources; its name comes from its clip, named as AudioLibrary does.
 	static void Sound(GameObject manager, string clip, float seconds, bool music, bool loop, bool playOnStart)
 	{
 		GameObject go = Go(clip, manager.transform);

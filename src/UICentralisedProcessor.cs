@@ -35,6 +35,10 @@ public class UICentralisedProcessor : MonoBehaviour
 		case ButtonsDB.cStore_CostumesBtn:
 			pushController (parent, m_costumeStoreUIController);
 			break;
+		case ButtonsDB.cHome_TapToPlayBtn:
+		case ButtonsDB.cGeneral_PlayBtn:
+			SceneLoader.LoadScene (ControlSystemConstants.cGame);
+			break;
 		case ButtonsDB.cResult_Restart:
 			(FindObjectOfType (typeof(ResetLevel)) as ResetLevel).Reset ();
 			break;
