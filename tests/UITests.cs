@@ -2,22 +2,11 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static UIPartsTests;
 
 // Screens through UICentralisedProcessor, as a menu or game scene joins them.
 public class UITests
 {
-	// A scene object: the component's Inspector fields are set before it wakes.
-	static T Make<T>(string name, Transform parent, Action<T> inspector = null) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		go.transform.parent = parent;
-		T c = go.AddComponent<T>();
-		if (inspector != null) inspector(c);
-		go.SetActive(true);
-		return c;
-	}
-
 	static T Screen<T>(string name, bool shown) where T : UIController
 	{
 		T screen = Make<T>(name, null);
