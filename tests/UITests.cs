@@ -84,6 +84,20 @@ public class UITests
 	}
 
 	[Fact]
+	public void PlayButton_StartsTheGameLevelThroughTheLoadingScreen()
+	{
+		AudioSource buttonSound;
+		MenuScene(out buttonSound);
+		UIButton play = Button(ButtonsDB.cGeneral_PlayBtn, Screen<MenuUIController>("MenuScreen", true));
+		EngineLoop.Frame(0.02f);
+
+		Touch(play, TouchPhase.Began);
+		Touch(play, TouchPhase.Ended);
+		Assert.Equal("LoadingScene", Application.loadedLevelName);
+		Assert.Equal(ControlSystemConstants.cGame, SceneLoader.m_LoadSceneName);
+	}
+
+	[Fact]
 	public void EscapeOrABackButton_ReturnsToTheScreenBelow()
 	{
 		AudioSource buttonSound;
