@@ -60,6 +60,8 @@ public class BikeController : MonoBehaviour
 		m_usingNitro = false;
 		m_headStartActive = false;
 		m_isBikeCollidingWithWall = false;
+		// The crash throws the rider off the bike.
+		GetComponent<CrashSceneController>().m_biped.ResetComponent();
 
 		// The crash switches the engine sound off.
 		if (m_bikesound)

@@ -95,10 +95,14 @@ public class CChunkManager : MonoBehaviour
 	/// </summary>
 	public void RemoveChunk(CChunk inChunk, bool inWithElements)
 	{
-		if (!m_chunks.Remove(inChunk))
+		if (m_chunks.Remove(inChunk))
 		{
-			return;
+			PoolChunk(inChunk, inWithElements);
 		}
+	}
+
+	private void PoolChunk(CChunk inChunk, bool inWithElements)
+	{
 		if (inWithElements)
 		{
 			inChunk.RemoveTrackElemSet();
@@ -113,13 +117,19 @@ public class CChunkManager : MonoBehaviour
 		ObjectPoolManager.DestroyPooled(inChunk.gameObject);
 	}
 
+	/// <summary>
+	/// The new start chunks are laid before the old ones go back to the pool, so none of the old
+	/// chunk objects, such as the one the bike's sensor last left, comes back as a new chunk.
+	/// </summary>
 	public void ResetComponent()
 	{
-		while (m_chunks.Count > 0)
-		{
-			RemoveChunk(m_chunks[0], true);
-		}
+		List<CChunk> oldChunks = m_chunks;
+		m_chunks = new List<CChunk>();
 		LayStartChunks();
+		foreach (CChunk chunk in oldChunks)
+		{
+			PoolChunk(chunk, true);
+		}
 	}
 
 	private GameObject Pick(GameObject[] inPrefabs)

@@ -39,6 +39,8 @@ public class GameController : MonoBehaviour
 		// The crash scene slows time down.
 		Time.timeScale = 1.0f;
 		m_selectedBike.m_ChunckSensorRef.Init();
+		// The audio reset leaves no scene, so the game music starts again from here.
+		AudioManager.SharedInstance.OnEnteringGameScene();
 		BikeSelected();
 	}
 

@@ -40,6 +40,7 @@ public class UICentralisedProcessor : MonoBehaviour
 			SceneLoader.LoadScene (ControlSystemConstants.cGame);
 			break;
 		case ButtonsDB.cResult_Restart:
+			popController (parent);
 			(FindObjectOfType (typeof(ResetLevel)) as ResetLevel).Reset ();
 			break;
 		}

@@ -8,6 +8,8 @@ public class BikeTests
 	{
 		Stage s = new Stage(true);
 		ChunkSensor sensor = s.bike.GetComponent<ChunkSensor>();
+		Biped rider = s.bike.GetComponentsInChildren<Biped>()[0];
+		UIController saveMe = s.bike.GetComponent<SaveMe>().m_saveMeUIController;
 		s.Drive(60f);
 		s.pp.OnStumbling();
 		s.cam.currentState = FollowerState.UsingNitro;
@@ -15,13 +17,19 @@ public class BikeTests
 		EngineLoop.Run(3f);
 		Assert.Same(s.cm.GetChunkAtIndex(1), sensor.m_currentChunk);
 		Assert.True(s.ha.IsLive());
-		s.bc.OnAccident();
+		// A pole ahead crashes the bike.
+		Stage.Box(Stage.Go("Pole", null, 0, 0, s.bike.transform.position.z + 3f), 1, false, false).tag = Tags.c_pole;
 		EngineLoop.Run(1f);
 		Assert.True(Time.timeScale < 0.8f);
 		Assert.True(s.crashMusic.isPlaying);
 		Assert.False(s.snd.gameObject.activeSelf);
 
-		s.reset.Reset();
+		Assert.True(saveMe.gameObject.activeSelf);
+		Assert.Null(rider.transform.parent);
+
+		// The Restart button of the SaveMe screen: the screen goes, the level resets.
+		GameObject.Find("UICentralisedProcessor").GetComponent<UICentralisedProcessor>().actionForButton(saveMe, new GameObject(ButtonsDB.cResult_Restart));
+		Assert.False(saveMe.gameObject.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(s.crashMusic.isPlaying);
 		Assert.Equal(new Vector3(0, 0, 5), s.bike.transform.position);
@@ -35,8 +43,21 @@ public class BikeTests
 		Assert.True(s.cam.enabled && s.pp.enabled);
 		Stage.Near(-5f, s.cam.transform.position.z);
 		Stage.Near(2f, s.pp.transform.position.z);
+		// The rider sits on the bike again, its bones kinematic.
+		Assert.Same(s.bike.transform, rider.transform.parent);
+		Assert.Equal(Vector3.zero, rider.transform.localPosition);
+		Assert.True(rider.m_ragdollHierarchy[0].rigidbody.isKinematic);
 		EngineLoop.Run(1f);
 		Stage.Near(1.2f, s.bike.transform.position.z - s.pp.transform.position.z);
+		// The game music starts again: the opening track, then the looping one.
+		Assert.True(GameObject.Find(AudioLibrary.c_Bg_InitialBgMusic).audio.isPlaying);
+		s.Drive(60f);
+		EngineLoop.Run(0.5f);
+		Assert.True(GameObject.Find(AudioLibrary.c_Bg_Music_High).audio.isPlaying);
+		// The second run's first chunk exit loads a chunk ahead: the chunk the sensor last left
+		// stays out of the new start chunks.
+		EngineLoop.Run(1.5f);
+		Assert.Equal(4, s.cm.GetChunkAtIndex(4).chunkRunningIndex);
 	}
 
 	[Fact]

@@ -82,10 +82,14 @@ class Stage
 		am.m_Settings.m_MusicFadeOutCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0));
 		am.m_CurrentScene = AudioManager.eScene.Invalid;
 		a.SetActive(true);
-		GameObject m = Go("CrashMusic");
-		crashMusic = m.AddComponent<AudioSource>();
-		crashMusic.clip = Clip("CrashScene_Bg_Score");
-		m.AddComponent<AudioSourceComponent>();
+		// The game music, the crash track last.
+		foreach (string track in new[] { AudioLibrary.c_Bg_InitialBgMusic, AudioLibrary.c_Bg_Music_High, "CrashScene_Bg_Score" })
+		{
+			GameObject m = Go(track);
+			crashMusic = m.AddComponent<AudioSource>();
+			crashMusic.clip = Clip(track);
+			m.AddComponent<AudioSourceComponent>();
+		}
 
 		UICentralisedProcessor ucp = Go("UICentralisedProcessor").AddComponent<UICentralisedProcessor>();
 		GameObject inGame = Go("InGameScreen");

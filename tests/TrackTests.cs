@@ -188,6 +188,7 @@ public class TrackTests
 
 		// A new run lays the track again: the car stands back in place, then drives at its speed.
 		manager.ResetComponent();
+		car = manager.GetChunkAtIndex(1).currentTrackElementSet.transform.Find("Vehicles/Car");
 		EngineLoop.Run(0.15f);
 		Assert.InRange(car.position.z, 22f, 22.6f);
 		EngineLoop.Run(0.5f);
