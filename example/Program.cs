@@ -11,13 +11,13 @@ static class Program
 	static readonly Dictionary<AudioSource, bool> s_playing = new Dictionary<AudioSource, bool>();
 	static readonly Dictionary<CChunk, int> s_chunks = new Dictionary<CChunk, int>();
 	static TextMesh s_loadingCaption, s_notice;
-	static Transform s_bike, s_police, s_camera;
+	static Transform s_loadingBar, s_bike, s_police, s_camera, s_rider;
 	static TriggerCatcher s_catcher;
 	static ChunkSensor s_sensor;
 	static CHeli s_heli;
 	static string s_heliState;
 	static bool s_blast;
-	static float s_crashTime = -1f, s_nextReport;
+	static float s_crashTime = -1f, s_nextReport, s_barFill;
 	static Vector3 s_crashSpot;
 
 	static void Main()
@@ -83,6 +83,8 @@ static class Program
 
 	static void Observe()
 	{
+		if (s_loadingBar != null && s_loadingBar.localScale.x != s_barFill)
+			Say("loading bar at " + (s_barFill = s_loadingBar.localScale.x).ToString("0.0"));
 		if (s_bike != null) ObserveRun();
 		foreach (UIController screen in new List<UIController>(s_screens.Keys))
 		{
@@ -145,12 +147,13 @@ static class Program
 		s_nextReport += s_crashTime < 0f ? 4f : 1f;
 		Vector3 spot = s_crashTime < 0f ? s_bike.position : s_crashSpot;
 		Say(string.Format("police {0:0.0} m and camera {1:0.0} m from the {2}, time scale {3:0.00}", Vector3.Distance(s_police.position, spot),
-			Vector3.Distance(s_camera.position, spot), s_crashTime < 0f ? "bike" : "crash spot", Time.timeScale));
+			Vector3.Distance(s_camera.position, spot), s_crashTime < 0f ? "bike" : "crash spot", Time.timeScale)
+			+ (s_crashTime < 0f ? "" : ", rider " + (s_rider.position.y - spot.y).ToString("0.0") + " m up"));
 	}
 
 	static void OnLevelLoaded(string level)
 	{
-		// The loading screen lasts one frame here; its caption is read as the level changes.
+		// The loading screen's caption is read as the level changes.
 		if (level == "Game") Say("loading screen showed \"" + s_loadingCaption.text.Replace('\n', ' ') + "\"");
 		Say("level loaded: " + level);
 		s_screens.Clear();
@@ -211,7 +214,8 @@ static class Program
 	{
 		SceneLoader loader = new GameObject("LoadingScreen").AddComponent<SceneLoader>();
 		loader.m_LoadingText = s_loadingCaption = Go("Caption", loader.transform).AddComponent<TextMesh>();
-		loader.m_LoadingBar = Go("Bar", loader.transform).transform;
+		loader.m_LoadingBar = s_loadingBar = Go("Bar", loader.transform).transform;
+		s_barFill = s_loadingBar.localScale.x;
 	}
 
 	// Level "Game". Each root is switched on after its fields are set, in an order that lets every
@@ -313,7 +317,12 @@ static class Program
 		parts.m_CrashControllerRef = bike.AddComponent<CrashSceneController>();
 		parts.m_ChunckSensorRef = s_sensor = bike.AddComponent<ChunkSensor>();
 		GameObject aamir = Go("Aamir", bike.transform, 0, 0.8f);
-		aamir.AddComponent<Biped>().m_ragdollHierarchy = new Transform[] { Go("Pelvis", aamir.transform).transform };
+		// The ragdoll's root bone: kinematic while the rider sits on the bike, with its box.
+		GameObject pelvis = Go("Pelvis", aamir.transform);
+		s_rider = pelvis.transform;
+		pelvis.AddComponent<Rigidbody>().isKinematic = true;
+		Box(pelvis, Vector3.zero, new Vector3(0.4f, 0.3f, 0.3f), false, null);
+		aamir.AddComponent<Biped>().m_ragdollHierarchy = new Transform[] { pelvis.transform };
 		BikeSoundController engine = bc.m_bikesound = Go("EngineSound", bike.transform).AddComponent<BikeSoundController>();
 		engine.m_BikeController = bc;
 		engine.m_D = engine.m_E = engine.m_L = Clip("Engine", 2f);

@@ -146,6 +146,8 @@ class Stage
 		bike.tag = Tags.c_Player;
 		bike.transform.position = new Vector3(0, 0, 5);
 		bike.AddComponent<Rigidbody>();
+		// No road here to rest on: the bike does not fall.
+		bike.rigidbody.useGravity = false;
 		Box(bike, 1, true, false);
 		bc = bike.AddComponent<BikeController>();
 		bc.m_wheelFL = Go("WheelFL", bike.transform, 0, 0, 0.8f).AddComponent<WheelCollider>();

@@ -116,6 +116,10 @@ public class GameControllerTests
 
 		m_decoy = Go("OtherBike"); roots.Add(m_decoy);
 		m_decoy.transform.position = new Vector3(-50, 0, 0);
+		// The road: the bike's box rests on its top.
+		GameObject road = Go("Road"); roots.Add(road);
+		road.transform.position = new Vector3(0, -1, 0);
+		road.AddComponent<BoxCollider>().size = new Vector3(20, 1, 1000);
 		m_bike = Go("Bike", null, Tags.c_Player); roots.Add(m_bike);
 		m_bike.AddComponent<Rigidbody>();
 		BikeController bike = Box<BikeController>(m_bike, false);
@@ -126,6 +130,9 @@ public class GameControllerTests
 		m_bike.AddComponent<SaveMe>().m_saveMeUIController = m_saveMeScreen.GetComponent<UIController>();
 		GameObject rider = Go("Aamir", m_bike.transform);
 		m_bone = Go("Pelvis", rider.transform).transform;
+		// A ragdoll bone: kinematic while the rider sits, with its box.
+		m_bone.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		m_bone.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.3f, 0.3f);
 		rider.AddComponent<Biped>().m_ragdollHierarchy = new Transform[] { m_bone };
 
 		gameController.m_bikes = new BikeEssentialComponents[] {
@@ -192,6 +199,13 @@ public class GameControllerTests
 		Vector3 at = vehicle.transform.position;
 		EngineLoop.Run(0.5f);
 		Assert.Equal(at, vehicle.transform.position);
+
+		// The bike lies on the road. The rider, thrown up at 70 m/s, falls back onto the road and
+		// lies there: 100 s of slow motion are 15 s of game time.
+		Assert.Equal(0f, m_bike.transform.position.y, 2);
+		for (int i = 0; i < 1000; i++) EngineLoop.Frame(0.1f);
+		Assert.Equal(-0.35f, m_bone.position.y, 3);
+		Assert.Equal(Vector3.zero, m_bone.rigidbody.velocity);
 	}
 
 	[Fact]

@@ -142,6 +142,7 @@ public class SmallBehavioursTests
 		EngineLoop.Clear();
 		GameObject bike = new GameObject("bike");
 		bike.AddComponent<Rigidbody>().velocity = new Vector3(0, 0, 10);
+		bike.rigidbody.useGravity = false;
 		BikeController bc = bike.AddComponent<BikeController>();
 		GameObject sensor = new GameObject("sensor");
 		sensor.transform.parent = bike.transform;

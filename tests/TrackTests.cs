@@ -139,6 +139,7 @@ public class TrackTests
 		bike.transform.position = new Vector3(0f, 0f, 5f);
 		bike.AddComponent<BoxCollider>();
 		bike.AddComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 20f);
+		bike.rigidbody.useGravity = false;
 		ChunkSensor sensor = bike.AddComponent<ChunkSensor>();
 
 		// Three seconds at 20 take the bike from z 5 to 65: it leaves chunks 0, 1 and 2 (exits at

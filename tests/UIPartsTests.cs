@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -189,7 +190,8 @@ public class UIPartsTests
 		Assert.False(ortho.enabled);
 	}
 
-	// With no requested scene the loading screen goes to the menus.
+	// The bar fills over several frames before the level changes; with no requested scene the
+	// loading screen goes to the menus.
 	[Theory]
 	[InlineData("Game", "Game")]
 	[InlineData(null, "UI")]
@@ -204,11 +206,19 @@ public class UIPartsTests
 		Transform bar = new GameObject("bar").transform;
 		bar.localScale = new Vector3(3, 1, 1);
 		SceneLoader loader = Make<SceneLoader>("loader", null, l => { l.m_LoadingText = caption; l.m_LoadingBar = bar; });
-		EngineLoop.Frame(0.02f);
+		// The bar's fill, frame by frame, while the loading screen lasts.
+		List<float> fills = new List<float>();
+		while (Application.loadedLevelName == "LoadingScene" && fills.Count < 60)
+		{
+			EngineLoop.Frame(0.02f);
+			fills.Add(bar.localScale.x);
+		}
 
 		Assert.Equal(loaded, Application.loadedLevelName);
 		Assert.True(loader == null);
 		Assert.NotEqual("", caption.text);
-		Assert.Equal(new Vector3(0, 1, 1), bar.localScale);
+		Assert.Equal(new Vector3(0, 1, 1), new Vector3(fills[0], bar.localScale.y, bar.localScale.z));
+		Assert.InRange(fills.Count, 3, 59);
+		for (int i = 1; i < fills.Count; i++) Assert.True(fills[i] > fills[i - 1], string.Join(", ", fills));
 	}
 }

@@ -10,8 +10,9 @@ namespace UnityEngine
 		internal static string s_loadedLevelName = "";
 		public static string loadedLevelName { get { return s_loadedLevelName; } }
 
-		public static void LoadLevel(string name) { EngineLoop.LoadLevel(name); }
-		public static AsyncOperation LoadLevelAsync(string name) { return EngineLoop.LoadLevel(name); }
+		// LoadLevel changes the level at the end of this frame; LoadLevelAsync after a few frames, its progress rising.
+		public static void LoadLevel(string name) { EngineLoop.LoadLevel(name, 0); }
+		public static AsyncOperation LoadLevelAsync(string name) { return EngineLoop.LoadLevel(name, EngineLoop.AsyncLoadFrames); }
 	}
 
 	public static class PlayerPrefs

@@ -150,7 +150,8 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool m_done;
+		internal int m_framesLoaded, m_framesToLoad;
 		public bool isDone { get { return m_done; } }
-		public float progress { get { return m_done ? 1f : 0f; } }
+		public float progress { get { return m_done ? 1f : m_framesToLoad > 0 ? (float)m_framesLoaded / m_framesToLoad : 0f; } }
 	}
 }

@@ -17,6 +17,9 @@ namespace UnityEngine
 		static string s_pendingLevel;
 		static AsyncOperation s_pendingOp;
 
+		// How many frames an asynchronous level load takes, the frame that asked for it included.
+		internal const int AsyncLoadFrames = 5;
+
 		// Called with the level's name after Application.LoadLevel ended the old scene: the host lays out the new one.
 		public static Action<string> LevelLoaded;
 
@@ -46,7 +49,7 @@ namespace UnityEngine
 			Animation.AdvanceAll(Time.deltaTime);
 			AudioSource.AdvanceAll(seconds);
 			RunDestroys();
-			if (s_pendingLevel != null) FinishLevelLoad();
+			if (s_pendingLevel != null && ++s_pendingOp.m_framesLoaded >= s_pendingOp.m_framesToLoad) FinishLevelLoad();
 			Input.EndFrame();
 		}
 
@@ -223,10 +226,10 @@ namespace UnityEngine
 			GameObject.s_all.Remove(go);
 		}
 
-		internal static AsyncOperation LoadLevel(string name)
+		internal static AsyncOperation LoadLevel(string name, int frames)
 		{
 			s_pendingLevel = name;
-			s_pendingOp = new AsyncOperation();
+			s_pendingOp = new AsyncOperation { m_framesToLoad = frames };
 			return s_pendingOp;
 		}
 		static void FinishLevelLoad()

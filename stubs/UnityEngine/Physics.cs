@@ -1,4 +1,4 @@
-// Stands in for the engine's physics: world-aligned box colliders, raycasts, trigger and collision messages, rigidbodies moved by velocity.
+// Stands in for the engine's physics: world-aligned box colliders, raycasts, trigger and collision messages, rigidbodies moved by velocity and gravity.
 using System;
 using System.Collections.Generic;
 
@@ -112,6 +112,7 @@ namespace UnityEngine
 		internal void Step(float dt)
 		{
 			if (isKinematic || m_sleeping) return;
+			if (useGravity) velocity += Physics.gravity * dt;
 			RigidbodyConstraints c = constraints;
 			if ((c & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0f;
 			if ((c & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0f;
@@ -155,6 +156,8 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
+		static readonly Vector3 s_defaultGravity = new Vector3(0f, -9.81f, 0f);
+		public static Vector3 gravity = s_defaultGravity;
 
 		class Contact { public Collider a, b; public bool trigger; }
 		static readonly Dictionary<long, Contact> s_contacts = new Dictionary<long, Contact>();
@@ -231,20 +234,26 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static void Reset() { s_contacts.Clear(); }
+		internal static void Reset() { s_contacts.Clear(); gravity = s_defaultGravity; }
 
-		// One fixed step: bodies move, then overlaps that began, lasted or ended send their messages.
+		// One fixed step: bodies move (a falling one lands on what it comes down onto), then overlaps
+		// that began, lasted or ended send their messages.
 		internal static void Step(float dt)
 		{
+			List<Collider> all = Colliders();
+			Dictionary<Collider, Rigidbody> bodies = new Dictionary<Collider, Rigidbody>();
+			foreach (Collider c in all) bodies[c] = c.attachedRigidbody;
 			foreach (GameObject go in GameObject.s_all.ToArray())
 			{
 				if (!go.Running) continue;
 				Rigidbody r = go.GetComponent<Rigidbody>();
-				if (r != null) r.Step(dt);
+				if (r == null) continue;
+				if (r.isKinematic || !r.useGravity) { r.Step(dt); continue; }
+				List<Collider> own = all.FindAll(c => c is BoxCollider && !c.isTrigger && bodies[c] == r);
+				List<float> bottoms = own.ConvertAll(c => c.bounds.min.y);
+				r.Step(dt);
+				Land(r, own, bottoms, all, bodies);
 			}
-			List<Collider> all = Colliders();
-			Dictionary<Collider, Rigidbody> bodies = new Dictionary<Collider, Rigidbody>();
-			foreach (Collider c in all) bodies[c] = c.attachedRigidbody;
 			HashSet<long> now = new HashSet<long>();
 			List<Contact> began = new List<Contact>(), stayed = new List<Contact>();
 			foreach (Collider a in all)
@@ -277,6 +286,28 @@ namespace UnityEngine
 			foreach (Contact c in began) Notify(c, "Enter");
 			foreach (Contact c in stayed) Notify(c, "Stay");
 			foreach (Contact c in ended) Notify(c, "Exit");
+		}
+
+		// A falling body's non-trigger box that was on or above the top of another object's non-trigger
+		// box, and is now below it while over it, rests on that top: the body is lifted back and stops falling.
+		static void Land(Rigidbody r, List<Collider> own, List<float> bottoms, List<Collider> all, Dictionary<Collider, Rigidbody> bodies)
+		{
+			float lift = 0f;
+			for (int i = 0; i < own.Count; i++)
+			{
+				Vector3 min, max, omin, omax;
+				own[i].Box(out min, out max);
+				foreach (Collider o in all)
+				{
+					if (o.isTrigger || bodies[o] == r || !o.Box(out omin, out omax)) continue;
+					if (max.x <= omin.x || omax.x <= min.x || max.z <= omin.z || omax.z <= min.z) continue;
+					if (bottoms[i] < omax.y - 1e-3f || min.y >= omax.y) continue;
+					lift = Mathf.Max(lift, omax.y - min.y);
+				}
+			}
+			if (lift <= 0f) return;
+			r.transform.position += Vector3.up * lift;
+			if (r.velocity.y < 0f) r.velocity.y = 0f;
 		}
 
 		static long Key(Collider a, Collider b)
