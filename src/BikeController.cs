@@ -16,6 +16,7 @@ public class BikeController : MonoBehaviour
 	public bool m_headStartActive;
 	public bool m_isBikeCollidingWithWall;
 
+	private bool m_wasBikeCollidingWithWall;
 	private Vector3 m_startPosition;
 	private Quaternion m_startRotation;
 
@@ -29,6 +30,13 @@ public class BikeController : MonoBehaviour
 	void FixedUpdate()
 	{
 		m_currentSpeed = rigidbody.velocity.magnitude;
+
+		// WallSensor sets the flag; the scrape sounds as the bike meets a wall.
+		if (m_isBikeCollidingWithWall && !m_wasBikeCollidingWithWall)
+		{
+			m_bikesound.PlaySidewallCollisionSound();
+		}
+		m_wasBikeCollidingWithWall = m_isBikeCollidingWithWall;
 	}
 
 	public bool IsShieldActivate()

@@ -1,9 +1,12 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// A traffic vehicle of a track element set. It stands still until ActivateMovement, then drives
-/// along its own facing at m_speed; oncoming vehicles (m_isInOppDirection) are placed facing the
-/// bike. While a sonic wave pushes it, the wave's force moves it instead.
+/// at m_speed toward the next point of its lane, on into the next chunk for the chunks it was
+/// given; oncoming vehicles (m_isInOppDirection) are placed facing the bike and drive the lane
+/// backwards. Past the last point it keeps its heading. While a sonic wave pushes it, the wave's
+/// force moves it instead.
 /// </summary>
 public class CVehicle : MonoBehaviour
 {
@@ -17,6 +20,10 @@ public class CVehicle : MonoBehaviour
 	private float m_initSpeed;
 	private bool m_isMoving;
 	private CChunk m_chunk;
+	private int m_chunksLeft;
+	private CChunk.eLaneType m_lane;
+	private ArrayList m_lanePoints;
+	private int m_lanePoint;
 
 	private void Awake()
 	{
@@ -45,6 +52,23 @@ public class CVehicle : MonoBehaviour
 	public void Init(CChunk inChunk, int inNumChunks)
 	{
 		m_chunk = inChunk;
+		m_chunksLeft = inNumChunks - 1;
+		// Its lane is the one whose point at its segment lies nearest.
+		int segment = inChunk.GetLanePoint(m_transform.position);
+		float nearest = float.MaxValue;
+		for (int i = 0; i <= 4; i++)
+		{
+			ArrayList points = inChunk.GetLanePoints((CChunk.eLaneType)i);
+			float distance = Vector3.Distance(((Transform)points[segment]).position, m_transform.position);
+			if (distance < nearest)
+			{
+				nearest = distance;
+				m_lane = (CChunk.eLaneType)i;
+				m_lanePoints = points;
+			}
+		}
+		// The segment's end point is ahead; its start point is ahead of an oncoming vehicle.
+		m_lanePoint = m_isInOppDirection ? segment : segment + 1;
 	}
 
 	public void ActivateMovement()
@@ -56,7 +80,33 @@ public class CVehicle : MonoBehaviour
 	{
 		if (m_isMoving && !m_isUnderSonicEffect)
 		{
-			m_transform.position += m_transform.forward * m_speed * Time.deltaTime;
+			float step = m_speed * Time.deltaTime;
+			if (m_lanePoint >= 0 && m_lanePoint < m_lanePoints.Count)
+			{
+				Vector3 toPoint = ((Transform)m_lanePoints[m_lanePoint]).position - m_transform.position;
+				if (toPoint.magnitude > step)
+				{
+					m_transform.forward = toPoint;
+				}
+				else
+				{
+					NextLanePoint();
+				}
+			}
+			m_transform.position += m_transform.forward * step;
+		}
+	}
+
+	private void NextLanePoint()
+	{
+		m_lanePoint += m_isInOppDirection ? -1 : 1;
+		// The next chunk's first point is where this chunk's lane ends, so its second comes next.
+		if (m_lanePoint == m_lanePoints.Count && m_chunksLeft > 0 && m_chunk.nextChunk)
+		{
+			m_chunksLeft--;
+			m_chunk = m_chunk.nextChunk;
+			m_lanePoints = m_chunk.GetLanePoints(m_lane);
+			m_lanePoint = 1;
 		}
 	}
 }

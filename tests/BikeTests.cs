@@ -85,7 +85,12 @@ public class BikeTests
 		Assert.Equal(BikeSoundController.GearSoundSystem.m_SpeedBased, s.snd.m_CurrentGearSoundSystem);
 		Assert.Equal(6, s.snd.m_gear);
 		Stage.Near(1.279f, a[1].pitch, 0.001f);
-		s.snd.PlaySidewallCollisionSound();
+		// The bike's wall sensor touches a wall: the scrape sounds.
+		GameObject sensor = Stage.Go("WallSensor", s.bike.transform);
+		Stage.Box(sensor, 1, true, false);
+		sensor.AddComponent<WallSensor>().bc = s.bc;
+		Stage.Box(Stage.Go("Wall", null, 0.8f, 0, s.bike.transform.position.z + 1f), 1, false, false).tag = Tags.wall;
+		EngineLoop.Run(0.1f);
 		Assert.True(a[3].isPlaying);
 	}
 }

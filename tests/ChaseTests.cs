@@ -276,6 +276,9 @@ public class ChaseTests
 	public void HelicopterDropsDownFollowsAttacksAndLeaves()
 	{
 		Stage s = new Stage();
+		GameObject bomb = s.heli.m_bomb;
+		Stage.Go("Road", null, 0, -0.5f).AddComponent<BoxCollider>().size = new Vector3(20, 1, 1000);
+		Stage.Box(bomb, 1, true, false);
 		EngineLoop.Run(0.5f);
 		s.ha.TriggerHeli();
 		EngineLoop.Run(1.05f);
@@ -283,10 +286,20 @@ public class ChaseTests
 		Stage.Near(10f, s.heli.transform.position.z - s.bike.transform.position.z);
 		List<CHeli.eHeliStates> seen = Watch(() => s.heli.m_state, s.ha.IsLive);
 		Assert.Equal(new[] { CHeli.eHeliStates.HS_DROP_DOWN, CHeli.eHeliStates.HS_FOLLOW_BIKE, CHeli.eHeliStates.HS_ATTACK, CHeli.eHeliStates.HS_GO_UP }, seen);
-		if (s.heli.m_attackType == CHeli.eAttackType.AT_DROP_BOMB)
-			Assert.Null(s.heli.m_bomb.transform.parent);
-		else
+		if (s.heli.m_attackType == CHeli.eAttackType.AT_ROCKET)
 			Assert.True(s.heli.m_explosion.activeSelf);
+
+		// Three bomb flights in a row: each drops a bomb from under the helicopter; landed on the
+		// road, it hangs there again, switched off until the next flight.
+		for (int flight = 0; flight < 3; flight++)
+		{
+			s.heli.gameObject.SetActive(true);
+			s.heli.Init(CHeli.eAttackType.AT_DROP_BOMB, s.ha);
+			Watch(() => 0, () => bomb.transform.parent != null);
+			Stage.Near(1f, Vector3.Distance(bomb.transform.position, s.heli.transform.position), 0.2f);
+			Watch(() => 0, () => bomb.activeSelf || s.ha.IsLive());
+			Assert.Same(s.heli.transform, bomb.transform.parent);
+		}
 	}
 
 	[Fact]

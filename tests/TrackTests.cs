@@ -163,36 +163,44 @@ public class TrackTests
 	}
 
 	[Fact]
-	public void VehiclesDriveAfterTheirDelayAndStopBehindACrash()
+	public void VehiclesDriveAfterTheirDelayAlongTheirLaneAndStopBehindACrash()
 	{
 		EngineLoop.Clear();
-		CChunkManager manager = Manager(ChunkPrefab(0f), 2);
+		// Each chunk's second segment turns by 30 degrees.
+		CChunkManager manager = Manager(ChunkPrefab(30f), 2);
 		CChunk chunk = manager.GetChunkAtIndex(1);
 		Transform car = chunk.currentTrackElementSet.transform.Find("Vehicles/Car");
 		Transform oncoming = chunk.currentTrackElementSet.transform.Find("Vehicles/Oncoming");
+		Vector3 carStart = car.position, oncomingStart = oncoming.position;
 
 		EngineLoop.Run(0.05f);
-		Assert.Equal(22f, car.position.z, 3);
-		Assert.Equal(38f, oncoming.position.z, 3);
+		Assert.Equal(carStart, car.position);
 		EngineLoop.Run(0.45f);
-		Assert.InRange(car.position.z, 25f, 27f);
-		Assert.InRange(oncoming.position.z, 33f, 35f);
+		Assert.InRange(Vector3.Distance(carStart, car.position), 3f, 5f);
+		Assert.InRange(Vector3.Distance(oncomingStart, oncoming.position), 3f, 5f);
 
-		// A crash at z 30 stops the car behind the bike; the oncoming one ahead drives on.
+		// A crash between them stops the car behind the bike; the oncoming one ahead drives on.
 		GameObject bike = new GameObject("Bike");
-		bike.transform.position = new Vector3(0f, 0f, 30f);
+		bike.transform.position = chunk.transform.TransformPoint(new Vector3(0f, 0f, 8f));
+		bike.transform.rotation = chunk.transform.rotation;
 		chunk.OnCrash(bike);
-		float carZ = car.position.z, oncomingZ = oncoming.position.z;
+		Vector3 carAt = car.position, oncomingAt = oncoming.position;
 		EngineLoop.Run(0.5f);
-		Assert.Equal(carZ, car.position.z, 3);
-		Assert.InRange(oncomingZ - oncoming.position.z, 4f, 6f);
+		Assert.InRange(Vector3.Distance(carAt, car.position), 0f, 1e-3f);
+		Assert.InRange(Vector3.Distance(oncomingAt, oncoming.position), 4f, 6f);
 
-		// A new run lays the track again: the car stands back in place, then drives at its speed.
+		// A new run lays the track again: the car drives from its place along its lane, through
+		// the bend.
 		manager.ResetComponent();
-		car = manager.GetChunkAtIndex(1).currentTrackElementSet.transform.Find("Vehicles/Car");
+		chunk = manager.GetChunkAtIndex(1);
+		car = chunk.currentTrackElementSet.transform.Find("Vehicles/Car");
 		EngineLoop.Run(0.15f);
-		Assert.InRange(car.position.z, 22f, 22.6f);
-		EngineLoop.Run(0.5f);
-		Assert.InRange(car.position.z, 26f, 28f);
+		Assert.InRange(Vector3.Distance(carStart, car.position), 0f, 0.6f);
+		EngineLoop.Run(1.5f);
+		Vector3 bend = ((Transform)chunk.GetLanePoints(CChunk.eLaneType.eLaneRight)[1]).position;
+		Vector3 along = (LanePoint(chunk, 3, true) - bend).normalized;
+		Vector3 off = car.position - bend;
+		Assert.InRange(Vector3.Dot(off, along), 6.5f, 8.5f);
+		Assert.InRange(Vector3.Cross(along, off).magnitude, 0f, 0.2f);
 	}
 }

@@ -156,8 +156,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
-		static readonly Vector3 s_defaultGravity = new Vector3(0f, -9.81f, 0f);
-		public static Vector3 gravity = s_defaultGravity;
+		public static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
 		class Contact { public Collider a, b; public bool trigger; }
 		static readonly Dictionary<long, Contact> s_contacts = new Dictionary<long, Contact>();
@@ -234,7 +233,7 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static void Reset() { s_contacts.Clear(); gravity = s_defaultGravity; }
+		internal static void Reset() { s_contacts.Clear(); }
 
 		// One fixed step: bodies move (a falling one lands on what it comes down onto), then overlaps
 		// that began, lasted or ended send their messages.
