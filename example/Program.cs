@@ -35,6 +35,10 @@ static class Program
 		foreach (Transform row in GameObject.Find("PowerupStore/List/Rows").transform)
 			items.Add((string)row.GetComponent<UIScrollViewSubView>().property["name"]);
 		Say("power-up store lists " + string.Join(", ", items));
+		Camera clip = GameObject.Find("PowerupStore/List").GetComponent<UIVerticalScrollView>().m_clipCamera;
+		Rect r = clip.rect;
+		Say(string.Format("list clip camera: rect {0:0.00} {1:0.00} {2:0.00} {3:0.00}, ortho size {4:0}, aspect {5:0.00}, centred at {6:0} {7:0}",
+			r.x, r.y, r.width, r.height, clip.orthographicSize, clip.aspect, clip.transform.position.x, clip.transform.position.y));
 		Tap(ButtonsDB.cStore_SubStoreBackBtn);
 		Tap(ButtonsDB.cHome_MenuBtn);
 		Tap(ButtonsDB.cMenu_AboutBtn);
@@ -193,8 +197,20 @@ static class Program
 		list.subviewsParentGO = Go("Rows", list.transform);
 		list.m_subViewHeight = 60;
 		list.m_horizontalShiftPerUnitHeightShift = 0.1f;
-		Tab(ButtonsDB.cStore_SubStoreBackBtn, store, 0, -280);
+		// Its clip camera shows the rows through the list's window, in viewport units.
+		list.m_clipCamera = Go("ListCamera", null, 0, 0, -100).AddComponent<Camera>();
+		list.m_clipCamera.gameObject.AddComponent<ScrollViewCameraBehaviour>();
+		list.m_windowRect = new Rect(0.25f, 0.3f, 0.5f, 0.6f);
 		processor.m_powerupStoreUIController = store;
+
+		// The common UI over the screens: its Back button acts for the screen shown.
+		GameObject commonUI = Off("CommonUI");
+		commonUI.layer = LayerMask.NameToLayer("UI");
+		UICommon common = commonUI.AddComponent<UICommon>();
+		common.m_commonSubControllerButtonsParentGO = commonUI;
+		common.m_activitySpinnerGO = Go("Spinner", commonUI.transform);
+		Tab(ButtonsDB.cStore_SubStoreBackBtn, common, 0, -280);
+		commonUI.SetActive(true);
 
 		// The credits: a text panel that scrolls up and out.
 		CreditsUIController credits = Screen<CreditsUIController>("Credits");
@@ -404,16 +420,17 @@ static class Program
 		return screen;
 	}
 
-	// A button of a screen, named as ButtonsDB names it: a 160 by 60 quad with its touch box.
-	static void Tab(string name, UIController screen, float x, float y)
+	// A button of a screen or of the common UI (a UIButton there), named as ButtonsDB names it: a
+	// 160 by 60 quad with its touch box.
+	static void Tab(string name, Component screen, float x, float y)
 	{
 		GameObject go = Go(name, screen.transform, x, y);
 		Mesh quad = new Mesh();
 		quad.vertices = new Vector3[] { new Vector3(-80, -30), new Vector3(80, -30), new Vector3(-80, 30), new Vector3(80, 30) };
 		go.AddComponent<MeshFilter>().mesh = quad;
-		UITabButton tab = go.AddComponent<UITabButton>();
+		UITabButton tab = screen is UICommon ? go.AddComponent<UIButton>() : go.AddComponent<UITabButton>();
 		tab.GetComponent<BoxCollider>().size = new Vector3(160, 60, 1);
-		tab.m_parentUIController = screen;
+		tab.m_parentUIController = screen as UIController;
 		tab.m_labelText = name;
 	}
 

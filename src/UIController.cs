@@ -11,10 +11,13 @@ public class UIController : MonoBehaviour
 	{
 	}
 
-	// The screen shows.
+	// The screen shows; the common UI's buttons act for it.
 	public virtual void onEnter ()
 	{
 		gameObject.SetActive (true);
+		UICommon common = FindObjectOfType (typeof(UICommon)) as UICommon;
+		if (common != null)
+			common.setParentControllerForButtons (this);
 	}
 
 	// The screen hides.

@@ -12,6 +12,9 @@ public class UIVerticalScrollView : MonoBehaviour {
 	public float m_subViewHeight = 100;
 	public float m_horizontalShiftPerUnitHeightShift;
 	public Vector2 contentSize;
+	// The camera that shows the rows only inside the list's window (viewport units).
+	public Camera m_clipCamera;
+	public Rect m_windowRect;
 
 	private Vector3 m_rowsStartPosition;
 	private float m_scrolled;
@@ -21,6 +24,14 @@ public class UIVerticalScrollView : MonoBehaviour {
 		// Flick scrolling: a touch moving over the list's collider moves the rows.
 		m_rowsStartPosition = subviewsParentGO.transform.localPosition;
 		TouchInputManager.OnTouchDetection += onTouchDetection;
+		// The clip camera carries one of the two scroll-view camera behaviours; a list without one is not clipped.
+		if (m_clipCamera == null)
+			return;
+		ScrollViewCameraBehaviour view = m_clipCamera.GetComponent<ScrollViewCameraBehaviour>();
+		if (view != null)
+			view.windowRect = m_windowRect;
+		else
+			m_clipCamera.GetComponent<UIScrollViewCameraBehaviour>().windowRect = m_windowRect;
 	}
 
 	void OnDestroy () {

@@ -178,7 +178,6 @@ public class ScreensTests
 		EngineLoop.Frame(0.02f);
 		Assert.False(common.m_activitySpinnerGO.activeSelf);
 
-		common.setParentControllerForButtons(store);
 		processor.pushController(home, store);
 		Touch(back, TouchPhase.Ended);
 		Assert.False(Shown(store));

@@ -140,14 +140,21 @@ public class UIPartsTests
 		Assert.True(label.isVisible());
 	}
 
+	// A starting list hands its window to its clip camera.
+	static void ListWindow(Camera cam, Rect window)
+	{
+		Make<UIVerticalScrollView>("List", null, l => { l.subviewsParentGO = new GameObject("Rows"); l.m_clipCamera = cam; l.m_windowRect = window; });
+		EngineLoop.Frame(0.02f);
+	}
+
 	[Fact]
 	public void ScrollViewCameraBehaviour_FitsCameraToClampedWindow()
 	{
 		EngineLoop.Clear();
 		Camera cam = new GameObject("scrollCam").AddComponent<Camera>();
 		cam.transform.position = new Vector3(0, 0, -10);
-		ScrollViewCameraBehaviour view = cam.gameObject.AddComponent<ScrollViewCameraBehaviour>();
-		view.windowRect = new Rect(-0.1f, 0.25f, 0.5f, 0.5f);
+		cam.gameObject.AddComponent<ScrollViewCameraBehaviour>();
+		ListWindow(cam, new Rect(-0.1f, 0.25f, 0.5f, 0.5f));
 
 		Rect r = cam.rect;
 		Near(new Vector3(0, 0.25f, 0.4f), new Vector3(r.x, r.y, r.width));
@@ -164,7 +171,8 @@ public class UIPartsTests
 		Camera cam = new GameObject("listCam").AddComponent<Camera>();
 		cam.orthographic = true;
 		Matrix4x4 full = cam.projectionMatrix;
-		cam.gameObject.AddComponent<UIScrollViewCameraBehaviour>().windowRect = new Rect(0.5f, 0.5f, 0.6f, 0.5f);
+		cam.gameObject.AddComponent<UIScrollViewCameraBehaviour>();
+		ListWindow(cam, new Rect(0.5f, 0.5f, 0.6f, 0.5f));
 
 		Rect r = cam.rect;
 		Near(new Vector3(0.5f, 0.5f, 0.5f), new Vector3(r.x, r.y, r.width));
