@@ -10,6 +10,11 @@ public class BikeController : MonoBehaviour
 	public Transform m_transform;
 	public WheelCollider m_wheelFL;
 	public BikeSoundController m_bikesound;
+	// The coin magnet, kept switched off until it is picked up, and the camera that backs off on nitro.
+	public GameObject m_magnet;
+	public BikeFollower m_bikeFollower;
+	// How long a picked-up magnet or nitro lasts, in seconds.
+	public float m_powerUpDuration = 10.0f;
 
 	public bool m_isInTunnel;
 	public bool m_usingNitro;
@@ -46,6 +51,38 @@ public class BikeController : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Starts a picked-up magnet or nitro, or makes a running one last from now; mega coins and the
+	/// score multiplier only show their notice.
+	/// </summary>
+	public void StartPowerUp(CPowerUp.ePowerUpType inType)
+	{
+		if (inType == CPowerUp.ePowerUpType.ePowerUp_CoinMagnet)
+		{
+			m_magnet.SetActive(true);
+			CancelInvoke("EndMagnet");
+			Invoke("EndMagnet", m_powerUpDuration);
+		}
+		else if (inType == CPowerUp.ePowerUpType.ePowerUp_Nitro || inType == CPowerUp.ePowerUpType.ePowerUp_BririnexNitro)
+		{
+			m_usingNitro = true;
+			m_bikeFollower.currentState = FollowerState.UsingNitro;
+			CancelInvoke("EndNitro");
+			Invoke("EndNitro", m_powerUpDuration);
+		}
+	}
+
+	void EndMagnet()
+	{
+		m_magnet.SetActive(false);
+	}
+
+	void EndNitro()
+	{
+		m_usingNitro = false;
+		m_bikeFollower.currentState = FollowerState.Normal;
+	}
+
+	/// <summary>
 	/// Crashes the bike: the crash scene starts, the trigger catcher reports the crash, and the
 	/// vehicles of the current chunk stop following the bike.
 	/// </summary>
@@ -65,7 +102,10 @@ public class BikeController : MonoBehaviour
 		rigidbody.angularVelocity = Vector3.zero;
 		m_currentSpeed = 0.0f;
 		m_isInTunnel = false;
-		m_usingNitro = false;
+		// A new run ends the power-ups that were running.
+		CancelInvoke();
+		EndMagnet();
+		EndNitro();
 		m_headStartActive = false;
 		m_isBikeCollidingWithWall = false;
 		// The crash throws the rider off the bike.

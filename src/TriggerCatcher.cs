@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Catches what the bike runs into: vehicles, poles and bombs crash it unless the shield is
-/// active, and a stumble lets the police close in.
+/// active, a stumble lets the police close in, and a power-up is picked up.
 /// </summary>
 public class TriggerCatcher : MonoBehaviour
 {
@@ -11,7 +11,13 @@ public class TriggerCatcher : MonoBehaviour
 	/// </summary>
 	public bool m_isPlayerCrashed;
 
+	/// <summary>
+	/// Plays where a power-up is picked up.
+	/// </summary>
+	public CollectEffect m_collectEffect;
+
 	private BikeController m_bikeController;
+	private InGameUIController m_inGameUIController;
 	private SaveMe m_saveMe;
 	private PolicePatrol m_policePatrol;
 
@@ -29,6 +35,7 @@ public class TriggerCatcher : MonoBehaviour
 		{
 			m_policePatrol = policePatrol.GetComponent<PolicePatrol>();
 		}
+		m_inGameUIController = GameObject.Find("UICentralisedProcessor").GetComponent<UICentralisedProcessor>().m_ingameScreenUIController as InGameUIController;
 	}
 
 	void OnTriggerEnter(Collider other)
@@ -50,6 +57,15 @@ public class TriggerCatcher : MonoBehaviour
 		else if (otherTag == Tags.c_Stumble)
 		{
 			m_policePatrol.OnStumbling();
+		}
+		else if (other.gameObject.GetComponent<CPowerUp>())
+		{
+			// The pickup hides until CPowerUp.Reset shows it again.
+			CPowerUp.ePowerUpType powerUpType = other.gameObject.GetComponent<CPowerUp>().m_powerUpType;
+			other.gameObject.SetActive(false);
+			m_collectEffect.PlayCollectEffect();
+			m_inGameUIController.onPowerUp(powerUpType);
+			m_bikeController.StartPowerUp(powerUpType);
 		}
 	}
 

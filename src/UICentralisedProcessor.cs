@@ -12,6 +12,11 @@ public class UICentralisedProcessor : MonoBehaviour
 	public UIController m_creditsScreenUIController;
 	public UIController m_powerupStoreUIController;
 	public UIController m_costumeStoreUIController;
+	// The in-game power-ups, kept switched off until their buttons are tapped, and how long they
+	// last, in seconds.
+	public GameObject m_shield;
+	public GameObject m_sonic;
+	public float m_powerUpDuration = 10.0f;
 
 	private Stack<UIController> m_controllersStack = new Stack<UIController> ();
 
@@ -39,11 +44,40 @@ public class UICentralisedProcessor : MonoBehaviour
 		case ButtonsDB.cGeneral_PlayBtn:
 			SceneLoader.LoadScene (ControlSystemConstants.cGame);
 			break;
+		case ButtonsDB.cInGame_Armour:
+			startPowerUp (m_shield, NotificationDB.c_Notificaton_Shield, "endShield");
+			break;
+		case ButtonsDB.cInGame_Sonic:
+			startPowerUp (m_sonic, NotificationDB.c_Notificaton_Sonic, "endSonic");
+			break;
 		case ButtonsDB.cResult_Restart:
 			popController (parent);
+			CancelInvoke ();
+			endShield ();
+			endSonic ();
 			(FindObjectOfType (typeof(ResetLevel)) as ResetLevel).Reset ();
 			break;
 		}
+	}
+
+	// Switches a power-up on with its notice on the in-game screen; it goes off after
+	// m_powerUpDuration seconds, counted from the last tap.
+	void startPowerUp (GameObject powerUp, string notification, string end)
+	{
+		powerUp.SetActive (true);
+		(m_ingameScreenUIController as InGameUIController).m_notification.ShowObjectiveNotification (notification);
+		CancelInvoke (end);
+		Invoke (end, m_powerUpDuration);
+	}
+
+	void endShield ()
+	{
+		m_shield.SetActive (false);
+	}
+
+	void endSonic ()
+	{
+		m_sonic.SetActive (false);
 	}
 
 	// Opens a screen over the current one, which hides until the new one is left. The first

@@ -18,6 +18,8 @@ class Stage
 	public AudioManager am;
 	public AudioSource crashMusic;
 	public ResetLevel reset;
+	public UICentralisedProcessor ucp;
+	public CollectEffect collect;
 
 	public static GameObject Go(string name, Transform parent = null, float x = 0, float y = 0, float z = 0)
 	{
@@ -91,7 +93,7 @@ class Stage
 			m.AddComponent<AudioSourceComponent>();
 		}
 
-		UICentralisedProcessor ucp = Go("UICentralisedProcessor").AddComponent<UICentralisedProcessor>();
+		ucp = Go("UICentralisedProcessor").AddComponent<UICentralisedProcessor>();
 		GameObject inGame = Go("InGameScreen");
 		InGameUIController igc = inGame.AddComponent<InGameUIController>();
 		GameObject n = Go("Notice", inGame.transform);
@@ -99,6 +101,11 @@ class Stage
 		igc.m_notification.m_objectiveText = n.AddComponent<TextMesh>();
 		n.AddComponent<Animation>().AddClip(new AnimationClip("ObjectiveNotification", 1f), "ObjectiveNotification");
 		ucp.m_ingameScreenUIController = igc;
+		// The in-game power-ups, switched off.
+		ucp.m_shield = Off("Shield");
+		Box(ucp.m_shield, 2, true, true);
+		ucp.m_shield.AddComponent<Shield>();
+		ucp.m_sonic = Off("Sonic");
 
 		GameObject t = Off("ChunkManager");
 		cm = t.AddComponent<CChunkManager>();
@@ -155,8 +162,21 @@ class Stage
 		Box(bike, 1, true, false);
 		bc = bike.AddComponent<BikeController>();
 		bc.m_wheelFL = Go("WheelFL", bike.transform, 0, 0, 0.8f).AddComponent<WheelCollider>();
+		bc.m_bikeFollower = cam;
+		// The coin magnet, switched off, and the effect played on a pickup.
+		bc.m_magnet = Off("Magnet", bike.transform);
+		bc.m_magnet.tag = Tags.c_magnet;
+		Box(bc.m_magnet, 10, true, false);
+		bc.m_magnet.AddComponent<Magnet>();
+		GameObject fx = Go("Collect", bike.transform);
+		Animation anim = fx.AddComponent<Animation>();
+		anim.clip = new AnimationClip("Collect", 1f);
+		anim.AddClip(anim.clip, "Collect");
+		collect = fx.AddComponent<CollectEffect>();
+		collect.m_bikeTransform = bike.transform;
 		BikeEssentialComponents e = new BikeEssentialComponents { m_GameObjectRef = bike, m_TransformRef = bike.transform, m_BikeControllerRef = bc };
 		e.m_TriggerCatcherRef = bike.AddComponent<TriggerCatcher>();
+		e.m_TriggerCatcherRef.m_collectEffect = collect;
 		e.m_SaveMeRef = bike.AddComponent<SaveMe>();
 		e.m_SaveMeRef.m_saveMeUIController = Off("SaveMeScreen").AddComponent<UIController>();
 		e.m_CrashControllerRef = bike.AddComponent<CrashSceneController>();

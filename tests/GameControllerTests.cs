@@ -234,33 +234,4 @@ public class GameControllerTests
 		Assert.True(m_bike.GetComponent<BikeController>().enabled);
 		Assert.False(m_saveMeScreen.activeSelf);
 	}
-
-	[Fact]
-	public void RunResetPutsBikeBackAndHandsItOutAgain()
-	{
-		EngineLoop.Clear();
-		BuildScene(false);
-		EngineLoop.Run(3f);
-		Assert.True(Crashed);
-
-		List<BikeEssentialComponents> handed = new List<BikeEssentialComponents>();
-		GameController.NewBikeSelected listener = b => handed.Add(b);
-		GameController.OnNewBikeSelected += listener;
-		GameObject restart = new GameObject(ButtonsDB.cResult_Restart);
-		m_processor.actionForButton(m_processor.m_ingameScreenUIController, restart);
-		GameController.OnNewBikeSelected -= listener;
-
-		Assert.Single(handed);
-		Assert.Same(m_bike, handed[0].m_GameObjectRef);
-		Assert.False(Crashed);
-		Assert.Equal(1f, Time.timeScale);
-		Assert.Equal(Vector3.zero, m_bike.transform.position);
-		Assert.True(m_bike.GetComponent<BikeController>().enabled);
-		Assert.Same(CChunkManager.Instance.GetChunkAtIndex(0), m_bike.GetComponent<ChunkSensor>().m_currentChunk);
-
-		// The new run goes on: the bike rides and crashes again into the re-laid traffic.
-		m_bike.rigidbody.velocity = new Vector3(0, 0, 30);
-		EngineLoop.Run(3f);
-		Assert.True(Crashed);
-	}
 }

@@ -18,9 +18,8 @@ public class PowerupTests
 	public void ShieldRidesAheadAndLetsAnObstacleThroughForHalfASecond()
 	{
 		Stage s = new Stage();
-		GameObject shield = Stage.Go("Shield");
-		Stage.Box(shield, 2, true, true);
-		shield.AddComponent<Shield>();
+		GameObject shield = s.ucp.m_shield;
+		shield.SetActive(true);
 		GameObject car = Stage.Go("Obstacle", null, 0, 0, 30);
 		car.tag = Tags.c_aiCar;
 		Collider hull = Stage.Box(car, 2, false, false);
@@ -79,10 +78,7 @@ public class PowerupTests
 	public void MagnetPullsCoinsToTheBikeUntilTheyAreReused()
 	{
 		Stage s = new Stage();
-		GameObject magnet = Stage.Go("Magnet", s.bike.transform);
-		magnet.tag = Tags.c_magnet;
-		Stage.Box(magnet, 10, true, false);
-		magnet.AddComponent<Magnet>();
+		s.bc.m_magnet.SetActive(true);
 		GameObject coin = Stage.Go("Coin", null, 3, 0, 30);
 		coin.tag = Tags.c_childCoin;
 		Stage.Box(coin, 1, true, false);
@@ -99,26 +95,56 @@ public class PowerupTests
 		Assert.Equal(new Vector3(3, 0, 30), coin.transform.position);
 	}
 
+	// A pickup of the given type on the track ahead.
+	static GameObject Pickup(CPowerUp.ePowerUpType type, float z)
+	{
+		GameObject pickup = Stage.Go("PowerUp", null, 0, 0, z);
+		Stage.Box(pickup, 1, true, false);
+		pickup.AddComponent<CPowerUp>().m_powerUpType = type;
+		return pickup;
+	}
+
 	[Fact]
-	public void CollectEffectPlaysAheadOfTheBikeAndReturnsWhenItsClipEnds()
+	public void PickupsAndTheArmourButtonStartTheirPowerUpsWithANoticeUntilTheirTimeIsUp()
 	{
 		Stage s = new Stage();
-		GameObject fx = Stage.Go("Collect", s.bike.transform);
-		Animation anim = fx.AddComponent<Animation>();
-		anim.clip = new AnimationClip("Collect", 1f);
-		anim.AddClip(anim.clip, "Collect");
-		CollectEffect effect = fx.AddComponent<CollectEffect>();
-		effect.m_bikeTransform = s.bike.transform;
-		EngineLoop.Run(0.1f);
-		Assert.False(fx.activeSelf);
-		effect.PlayCollectEffect();
-		Assert.True(fx.activeSelf && anim.isPlaying);
+		s.bc.m_powerUpDuration = s.ucp.m_powerUpDuration = 2f;
+		TextMesh notice = ((InGameUIController)s.ucp.m_ingameScreenUIController).m_notification.m_objectiveText;
+		GameObject fx = s.collect.gameObject;
+		GameObject nitro = Pickup(CPowerUp.ePowerUpType.ePowerUp_Nitro, 15);
+		Pickup(CPowerUp.ePowerUpType.ePowerUp_CoinMagnet, 25);
+		s.Drive(20f);
+		EngineLoop.Run(0.6f);
+		// The nitro pickup hides, the collect effect plays ahead of the bike, and its notice shows.
+		Assert.False(nitro.activeSelf);
+		Assert.Equal(NotificationDB.c_Notificaton_Nitro, notice.text);
+		Assert.True(fx.activeSelf && fx.animation.isPlaying);
 		Assert.Null(fx.transform.parent);
-		Stage.Near(25f, fx.transform.position.z);
-		// The clip's last frame sends its event, as the engine does.
+		Stage.Near(34f, fx.transform.position.z, 1f);
+		Assert.True(s.bc.m_usingNitro);
+		Assert.Equal(FollowerState.UsingNitro, s.cam.currentState);
+		// The clip's last frame sends its event, as the engine does: the effect goes back.
 		fx.SendMessage("OnAnimFinished");
 		Assert.False(fx.activeSelf);
 		Assert.Same(s.bike.transform, fx.transform.parent);
+		EngineLoop.Run(0.5f);
+		Assert.Equal(NotificationDB.c_Notificaton_Magnet, notice.text);
+		Assert.True(s.bc.m_magnet.activeSelf);
+
+		// Armour: the shield lets a car ahead through.
+		s.ucp.actionForButton(s.ucp.m_ingameScreenUIController, new GameObject(ButtonsDB.cInGame_Armour));
+		Assert.Equal(NotificationDB.c_Notificaton_Shield, notice.text);
+		Assert.True(s.ucp.m_shield.activeSelf);
+		Stage.Box(Stage.Go("Car", null, 0, 0, s.bike.transform.position.z + 10f), 1, false, false).tag = Tags.c_aiCar;
+		EngineLoop.Run(1f);
+		Assert.False(s.bike.GetComponent<TriggerCatcher>().IsPlayerCrashed());
+
+		// Two seconds after each start, each ends.
+		EngineLoop.Run(1.2f);
+		Assert.False(s.bc.m_usingNitro);
+		Assert.Equal(FollowerState.Normal, s.cam.currentState);
+		Assert.False(s.bc.m_magnet.activeSelf);
+		Assert.False(s.ucp.m_shield.activeSelf);
 	}
 
 	[Fact]

@@ -144,6 +144,8 @@ public class SmallBehavioursTests
 		bike.AddComponent<Rigidbody>().velocity = new Vector3(0, 0, 10);
 		bike.rigidbody.useGravity = false;
 		BikeController bc = bike.AddComponent<BikeController>();
+		// Only the flag is watched here; the bike with its scrape sound is BikeTests'.
+		bc.enabled = false;
 		GameObject sensor = new GameObject("sensor");
 		sensor.transform.parent = bike.transform;
 		sensor.AddComponent<BoxCollider>().isTrigger = true;
