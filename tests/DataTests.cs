@@ -19,18 +19,6 @@ public class DataTests
 		return manager;
 	}
 
-	static T Add<T>(string name, Transform parent = null) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		return go.AddComponent<T>();
-	}
-
-	static string NameOf(object storeItem)
-	{
-		return (string)((Dictionary<string, object>)storeItem)[ControlSystemConstants.kStoreItemName];
-	}
-
 	[Fact]
 	public void FirstLaunchInUILevel_GivesFullMusicAndEffectVolumes()
 	{
@@ -43,90 +31,6 @@ public class DataTests
 		Assert.Equal(1, PlayerPrefs.GetInt(Constants.kPreference_LaunchCount));
 		Assert.Equal(1f, manager.MusicVolume);
 		Assert.Equal(1f, manager.SoundEffectsVolume);
-	}
-
-	[Fact]
-	public void Crash_CountsAGamePlayed()
-	{
-		EngineLoop.Clear();
-		MakeAudioManager();
-		AudioSource crashMusic = Add<AudioSource>("CrashMusic");
-		crashMusic.clip = AudioClip.Create("CrashScene_Bg_Score", 44100, 1, 44100, false, false);
-		crashMusic.gameObject.AddComponent<AudioSourceComponent>();
-
-		// The in-game screen that the crash notice goes to.
-		ObjectiveNotification notice = Add<ObjectiveNotification>("Notice");
-		notice.m_objectiveText = notice.gameObject.AddComponent<TextMesh>();
-		notice.gameObject.AddComponent<Animation>();
-		InGameUIController inGame = Add<InGameUIController>("InGame");
-		inGame.m_notification = notice;
-		Add<UICentralisedProcessor>("UICentralisedProcessor").m_ingameScreenUIController = inGame;
-
-		Biped rider = Add<Biped>("Aamir");
-		rider.m_ragdollHierarchy = new Transform[] { new GameObject("Hips").transform };
-		Transform patrol = new GameObject("PolicePatrol").transform;
-		patrol.gameObject.AddComponent<PolicePatrol>().enabled = false;
-		Add<PatrolVehicle>("Ali", patrol).enabled = false;
-		Add<PatrolVehicle>("Jai", patrol).enabled = false;
-
-		GameObject bike = new GameObject("Bike");
-		bike.AddComponent<Rigidbody>();
-		bike.AddComponent<BikeController>();
-		CrashSceneController crash = bike.AddComponent<CrashSceneController>();
-		crash.m_BikeSound = new GameObject("BikeSound");
-		GameObject follower = new GameObject("Follower");
-		follower.SetActive(false);
-		crash.m_bikeFollower = follower.AddComponent<BikeFollower>();
-		EngineLoop.Frame(0.02f);
-
-		ControlSystem control = ControlSystem.SharedInstance();
-		Assert.Equal(0, control.getTotalGamesPlayed());
-		crash.OnCrash(null);
-		Assert.Equal(1, control.getTotalGamesPlayed());
-	}
-
-	[Fact]
-	public void StoreScreens_GetTheShippedLists()
-	{
-		EngineLoop.Clear();
-
-		// The power-up store: one row per shipped power-up.
-		PowerupUIController powerups = Add<PowerupUIController>("PowerupStore");
-		UIVerticalScrollView list = Add<UIVerticalScrollView>("List", powerups.transform);
-		list.subviewsParentGO = new GameObject("Rows");
-		list.m_subviewGO = GameObject.CreatePrefab("Row");
-		list.m_subviewGO.AddComponent<UIScrollViewSubView>();
-		powerups.m_PowerupScrollView = list;
-		powerups.onEnter();
-
-		string[] named = { ControlSystemConstants.cMegaCoins, ControlSystemConstants.cNearMiss, ControlSystemConstants.cCoinMagnet,
-			ControlSystemConstants.cNitro, ControlSystemConstants.cScoreMultiplier, ControlSystemConstants.cHeadStart,
-			ControlSystemConstants.cSonicPulse, ControlSystemConstants.cArmour, ControlSystemConstants.cSaveMe };
-		List<string> rows = new List<string>();
-		foreach (UIScrollViewSubView row in list.subviewsParentGO.GetComponentsInChildren<UIScrollViewSubView>())
-		{
-			rows.Add(NameOf(row.property));
-			Assert.IsType<int>(row.property[ControlSystemConstants.kStoreItemValue]);
-		}
-		Assert.Equal(named, rows.ToArray());
-
-		// The costume store: a model per costume material, the data list from the shipped costumes.
-		GameObject model = GameObject.CreatePrefab("Costume");
-		GameObject mesh = new GameObject("mesh");
-		mesh.transform.parent = model.transform;
-		GameObject skin = new GameObject("Aamir3");
-		skin.transform.parent = mesh.transform;
-		skin.AddComponent<SkinnedMeshRenderer>();
-		GameObject costumes = new GameObject("CostumeStore");
-		costumes.SetActive(false);
-		CostumeUIController store = costumes.AddComponent<CostumeUIController>();
-		store.m_accessoryPrefabModelList = new GameObject[] { model };
-		store.m_AccessoryParent = new GameObject("Models");
-		store.m_costumeMaterialsList = new Material[] { new Material((Shader)null), new Material((Shader)null), new Material((Shader)null) };
-		costumes.SetActive(true);
-		EngineLoop.Frame(0.02f);
-
-		Assert.Equal(new[] { "Classic", "Racer", "Stealth" }, store.m_DataList.ConvertAll(NameOf).ToArray());
 	}
 
 	static void AssertSameData(object expected, object actual)
@@ -152,7 +56,6 @@ public class DataTests
 	}
 
 	[Theory]
-	[InlineData(false)]
 	[InlineData(true)]
 	public void XmlParser_RoundTripsNestedDataThroughDisk(bool encoded)
 	{

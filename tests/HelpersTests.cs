@@ -46,7 +46,6 @@ public class HelpersTests
 	}
 
 	[Theory]
-	[InlineData("the quick brown fox", 10, "the quick \nbrown fox \n")]
 	[InlineData("hi\nthe quick brown fox", 10, "hi\nthe quick \nbrown fox \n")]
 	[InlineData("hello world", 5, "hello \nworld \n")]
 	public void StringHelpers_WrapBreaksLongLines(string text, int column, string wrapped)

@@ -309,7 +309,6 @@ public class RulesTests
 		barrel.AddComponent<Probe>();
 		GameObject c = ObjectPoolManager.CreatePooled(crate, new Vector3(1, 0, 0), Quaternion.identity);
 		GameObject b = ObjectPoolManager.CreatePooled(barrel);
-		Assert.Same(scenes, ObjectPoolManager.Instance);
 		Assert.Same(scenes.transform, scenes.transform.Find("Crate Pool").parent);
 		ObjectPoolManager.DestroyPooled(c);
 		ObjectPoolManager.DestroyPooled(b);

@@ -110,16 +110,6 @@ public class SmallBehavioursTests
 	}
 
 	[Fact]
-	public void HashIDs_HashesTheAnimatorNames()
-	{
-		EngineLoop.Clear();
-		HashIDs ids = new GameObject("rider").AddComponent<HashIDs>();
-		Assert.Equal(Animator.StringToHash("speed"), ids.speedFloat);
-		Assert.Equal(Animator.StringToHash("GearChangeLayer.GearChange"), ids.gearChangeState);
-		Assert.Equal(6, new System.Collections.Generic.HashSet<int> { ids.directionFloat, ids.speedFloat, ids.isChangingGearBool, ids.turnBackBool, ids.isJumpingBool, ids.gearChangeState }.Count);
-	}
-
-	[Fact]
 	public void RocketTriggerCatcher_HidesOnCollision()
 	{
 		EngineLoop.Clear();

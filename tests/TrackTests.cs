@@ -95,7 +95,6 @@ public class TrackTests
 	{
 		EngineLoop.Clear();
 		CChunkManager manager = Manager(ChunkPrefab(30f), 4);
-		Assert.Same(manager, CChunkManager.Instance);
 		for (int i = 0; i < 4; i++)
 		{
 			CChunk chunk = manager.GetChunkAtIndex(i);

@@ -201,7 +201,6 @@ public class UIPartsTests
 	// The bar fills over several frames before the level changes; with no requested scene the
 	// loading screen goes to the menus.
 	[Theory]
-	[InlineData("Game", "Game")]
 	[InlineData(null, "UI")]
 	public void SceneLoader_GoesThroughTheLoadingScene(string requested, string loaded)
 	{

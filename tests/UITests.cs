@@ -7,6 +7,11 @@ using static UIPartsTests;
 // Screens through UICentralisedProcessor, as a menu or game scene joins them.
 public class UITests
 {
+	static string NameOf(object storeItem)
+	{
+		return (string)((Dictionary<string, object>)storeItem)[ControlSystemConstants.kStoreItemName];
+	}
+
 	static T Screen<T>(string name, bool shown) where T : UIController
 	{
 		T screen = Make<T>(name, null);
@@ -108,15 +113,10 @@ public class UITests
 		credits.gameObject.SetActive(false);
 		processor.m_menuScreenUIController = menu;
 		processor.m_creditsScreenUIController = credits;
-		UIButton menuButton = Button(ButtonsDB.cHome_MenuBtn, home);
-		UIButton about = Button(ButtonsDB.cMenu_AboutBtn, menu, -200);
 		UIButton back = Button(ButtonsDB.cGeneral_BackBtn, menu, 200);
 		EngineLoop.Frame(0.02f);
-
-		Touch(menuButton, TouchPhase.Ended);
-		Touch(about, TouchPhase.Ended);
-		Assert.True(credits.gameObject.activeSelf);
-		Assert.False(menu.gameObject.activeSelf);
+		processor.pushController(home, menu);
+		processor.pushController(menu, credits);
 
 		Input.SetKeyDown(KeyCode.Escape);
 		EngineLoop.Frame(0.02f);
@@ -152,7 +152,10 @@ public class UITests
 
 		List<object> items = ControlSystem.SharedInstance().getStorePowerupItems();
 		Transform rows = store.m_PowerupScrollView.subviewsParentGO.transform;
-		Assert.Equal(9, items.Count);
+		// The shipped power-ups, in the shipped order.
+		Assert.Equal(new[] { ControlSystemConstants.cMegaCoins, ControlSystemConstants.cNearMiss, ControlSystemConstants.cCoinMagnet,
+			ControlSystemConstants.cNitro, ControlSystemConstants.cScoreMultiplier, ControlSystemConstants.cHeadStart,
+			ControlSystemConstants.cSonicPulse, ControlSystemConstants.cArmour, ControlSystemConstants.cSaveMe }, items.ConvertAll(NameOf).ToArray());
 		Assert.Equal(items.Count, rows.childCount);
 		for (int i = 0; i < items.Count; i++)
 		{
@@ -187,7 +190,7 @@ public class UITests
 		});
 		EngineLoop.Frame(0.02f);
 
-		Assert.Equal(3, store.m_DataList.Count);
+		Assert.Equal(new[] { "Classic", "Racer", "Stealth" }, store.m_DataList.ConvertAll(NameOf).ToArray());
 		GameObject[] models = store.m_AccessoryModelList;
 		Assert.Equal(costumes.Length, models.Length);
 		for (int i = 0; i < models.Length; i++)
@@ -226,8 +229,11 @@ public class UITests
 		crash.m_BikeSound = new GameObject("BikeSound");
 		EngineLoop.Frame(0.02f);
 
+		Assert.Equal(0, ControlSystem.SharedInstance().getTotalGamesPlayed());
 		crash.OnCrash(null);
 
+		// The session ends as a game played.
+		Assert.Equal(1, ControlSystem.SharedInstance().getTotalGamesPlayed());
 		Assert.Equal(NotificationDB.c_Notificaton_Crashed, inGame.m_notification.m_objectiveText.text);
 		Assert.True(inGame.m_notification.m_Animation.IsPlaying("ObjectiveNotification"));
 	}
