@@ -1,12 +1,17 @@
 using UnityEngine;
 
 /// <summary>
-/// The bike's state that the camera, sound, police, helicopter and sensors read, and its crash.
+/// The bike's ride and state that the camera, sound, police, helicopter and sensors read, and its
+/// crash. It speeds up toward m_maxSpeed along the track, and the player steers it by tilt or
+/// touch.
 /// </summary>
 public class BikeController : MonoBehaviour
 {
 	public float m_currentSpeed;
 	public float m_maxSpeed = 60.0f;
+	// How fast the bike speeds up, in m/s each second, and moves sideways at full tilt or touch, in m/s.
+	public float m_acceleration = 5.0f;
+	public float m_sidewaysSpeed = 8.0f;
 	public Transform m_transform;
 	public WheelCollider m_wheelFL;
 	public BikeSoundController m_bikesound;
@@ -21,6 +26,9 @@ public class BikeController : MonoBehaviour
 	public bool m_headStartActive;
 	public bool m_isBikeCollidingWithWall;
 
+	private ChunkSensor m_chunkSensor;
+	private bool m_useTouch;
+	private float m_sensitivity;
 	private bool m_wasBikeCollidingWithWall;
 	private Vector3 m_startPosition;
 	private Quaternion m_startRotation;
@@ -30,11 +38,38 @@ public class BikeController : MonoBehaviour
 		m_transform = transform;
 		m_startPosition = m_transform.position;
 		m_startRotation = m_transform.rotation;
+		m_chunkSensor = GetComponent<ChunkSensor>();
+	}
+
+	void Start()
+	{
+		m_useTouch = PlayerPrefs.GetInt(Constants.kPreference_UseTouch) == 1;
+		m_sensitivity = PlayerPrefs.GetFloat(Constants.kPreference_Sensitivity, 1.0f);
 	}
 
 	void FixedUpdate()
 	{
-		m_currentSpeed = rigidbody.velocity.magnitude;
+		// Heads along the chunk it is on; off the chunk's lane points it keeps its heading.
+		m_currentSpeed = Mathf.MoveTowards(m_currentSpeed, m_maxSpeed, m_acceleration * Time.deltaTime);
+		CChunk chunk = m_chunkSensor.m_currentChunk;
+		Vector3 direction = chunk.GetDirectionAt(m_transform.position);
+		if (direction != Vector3.zero)
+		{
+			m_transform.forward = direction;
+		}
+
+		// The player moves it sideways, no further out than the chunk's outer lanes.
+		float sideways = Steering() * m_sidewaysSpeed;
+		int lanePoint = chunk.GetLanePoint(m_transform.position);
+		if (lanePoint != -1)
+		{
+			Vector3 leftMost = ((Transform)chunk.GetLanePoints(CChunk.eLaneType.eLaneLeftMost)[lanePoint]).position;
+			Vector3 rightMost = ((Transform)chunk.GetLanePoints(CChunk.eLaneType.eLaneRightMost)[lanePoint]).position;
+			float fromLeft = Vector3.Dot(m_transform.position - leftMost, m_transform.right);
+			float width = Vector3.Dot(rightMost - leftMost, m_transform.right);
+			sideways = Mathf.Clamp(sideways, -fromLeft / Time.deltaTime, (width - fromLeft) / Time.deltaTime);
+		}
+		rigidbody.velocity = m_transform.forward * m_currentSpeed + m_transform.right * sideways + Vector3.up * rigidbody.velocity.y;
 
 		// WallSensor sets the flag; the scrape sounds as the bike meets a wall.
 		if (m_isBikeCollidingWithWall && !m_wasBikeCollidingWithWall)
@@ -42,6 +77,20 @@ public class BikeController : MonoBehaviour
 			m_bikesound.PlaySidewallCollisionSound();
 		}
 		m_wasBikeCollidingWithWall = m_isBikeCollidingWithWall;
+	}
+
+	// From -1 (left) to 1 (right): a touch on the left or right half of the screen when the player
+	// steers by touch, else the tilt times the sensitivity.
+	float Steering()
+	{
+		if (m_useTouch)
+		{
+			Touch[] touches = Input.touches;
+			if (touches.Length == 0)
+				return 0.0f;
+			return touches[0].position.x < Screen.width * 0.5f ? -1.0f : 1.0f;
+		}
+		return Input.acceleration.x * m_sensitivity;
 	}
 
 	public bool IsShieldActivate()

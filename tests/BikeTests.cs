@@ -61,6 +61,23 @@ public class BikeTests
 	}
 
 	[Fact]
+	public void ATouchOnTheLeftHalfOfTheScreenSteersLeftNoFurtherThanTheOuterLane()
+	{
+		Stage s = new Stage();
+		PlayerPrefs.SetInt(Constants.kPreference_UseTouch, 1);
+		s.Drive(10f);
+		for (int i = 0; i < 60; i++)
+		{
+			// In touch mode the tilt does not steer.
+			Input.SetTouches(new Touch { position = new Vector2(10, 300) });
+			Input.SetAcceleration(Vector3.right);
+			EngineLoop.Frame(1f / 60f);
+		}
+		Assert.Equal(-4f, s.bike.transform.position.x, 3);
+		Stage.Near(15f, s.bike.transform.position.z, 0.2f);
+	}
+
+	[Fact]
 	public void EngineSoundShiftsWithSpeedAndFakesGearsNearTheTopOfOne()
 	{
 		Stage s = new Stage();

@@ -161,6 +161,8 @@ class Stage
 		bike.rigidbody.useGravity = false;
 		Box(bike, 1, true, false);
 		bc = bike.AddComponent<BikeController>();
+		// The bike holds the speed a test gives it.
+		bc.m_acceleration = 0;
 		bc.m_wheelFL = Go("WheelFL", bike.transform, 0, 0, 0.8f).AddComponent<WheelCollider>();
 		bc.m_bikeFollower = cam;
 		// The coin magnet, switched off, and the effect played on a pickup.
@@ -203,7 +205,7 @@ class Stage
 		reset.m_policePatrolComponentRef = pp;
 	}
 
-	public void Drive(float speed) { bike.rigidbody.velocity = new Vector3(0, 0, speed); }
+	public void Drive(float speed) { bc.m_currentSpeed = speed; }
 
 	public static void Near(float expected, float actual, float tolerance = 0.02f)
 	{

@@ -146,7 +146,8 @@ public class GameControllerTests
 
 		PlayerPrefs.SetInt(Constants.kPreference_UsingBike, 1);
 		foreach (GameObject root in roots) root.SetActive(true);
-		m_bike.rigidbody.velocity = new Vector3(0, 0, 30);
+		bike.m_currentSpeed = 30;
+		bike.m_acceleration = 0;
 	}
 
 	bool Crashed { get { return m_bike.GetComponent<TriggerCatcher>().IsPlayerCrashed(); } }
@@ -177,6 +178,20 @@ public class GameControllerTests
 		Assert.True(m_heli.activeSelf);
 		Assert.NotEqual(CHeli.eHeliStates.HS_NONE, m_heli.GetComponent<CHeli>().m_state);
 		Assert.True(m_heli.transform.position.z > m_bike.transform.position.z);
+
+		// The bike speeds up to its top speed, and a tilt to the right moves it right, no further
+		// than the outer lane.
+		BikeController bike = m_bike.GetComponent<BikeController>();
+		bike.m_maxSpeed = 40;
+		bike.m_acceleration = 10;
+		for (int i = 0; i < 60; i++)
+		{
+			Input.SetAcceleration(Vector3.right);
+			EngineLoop.Frame(1f / 60f);
+		}
+		Assert.Equal(40f, bike.m_currentSpeed, 3);
+		Assert.Equal(40f, m_bike.rigidbody.velocity.z, 3);
+		Assert.Equal(4f, m_bike.transform.position.x, 3);
 	}
 
 	[Fact]

@@ -223,7 +223,8 @@ public class UITests
 		cam.AddComponent<BikeFollower>().enabled = false;
 		GameObject bike = new GameObject("Bike");
 		bike.AddComponent<Rigidbody>();
-		bike.AddComponent<BikeController>();
+		// It stands: there is no track here.
+		bike.AddComponent<BikeController>().enabled = false;
 		Make<Biped>("Aamir", bike.transform, b => b.m_ragdollHierarchy = new[] { new GameObject("Hips").transform });
 		CrashSceneController crash = bike.AddComponent<CrashSceneController>();
 		crash.m_BikeSound = new GameObject("BikeSound");

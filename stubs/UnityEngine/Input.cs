@@ -27,17 +27,22 @@ namespace UnityEngine
 		static Touch[] s_touches = new Touch[0];
 		static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
 
+		static Vector3 s_acceleration;
+
 		public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
+		public static Vector3 acceleration { get { return s_acceleration; } }
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
 
 		// Stand-in only: what the host feeds in for the next frame; cleared after it.
 		public static void SetTouches(params Touch[] touches) { s_touches = touches ?? new Touch[0]; }
 		public static void SetKeyDown(KeyCode key) { s_down.Add(key); }
+		public static void SetAcceleration(Vector3 acceleration) { s_acceleration = acceleration; }
 
 		internal static void EndFrame()
 		{
 			s_touches = new Touch[0];
 			s_down.Clear();
+			s_acceleration = Vector3.zero;
 		}
 	}
 
