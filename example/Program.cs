@@ -1,6 +1,7 @@
 // The start: this program does the engine's part. The scenes are not written, so it lays out in
 // code the objects each level holds, wired as the Inspector would, runs the loop, sends the
-// touches and prints a line for each thing the game's code brings about ("> " lines: the host).
+// touches and the tilt, and prints a line for each thing the game's code brings about ("> " lines:
+// the host).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,6 +14,14 @@ static class Program
 	static TextMesh s_loadingCaption, s_notice;
 	static Transform s_loadingBar, s_bike, s_police, s_camera, s_rider;
 	static TriggerCatcher s_catcher;
+	static BikeController s_bc;
+	static BikeFollower s_follower;
+	static CollectEffect s_collect;
+	static UICentralisedProcessor s_processor;
+	static readonly Dictionary<string, bool> s_shown = new Dictionary<string, bool>();
+	static readonly HashSet<Transform> s_near = new HashSet<Transform>();
+	static float s_tilt;
+	static string s_lane, s_lastNotice = "";
 	static ChunkSensor s_sensor;
 	static CHeli s_heli;
 	static string s_heliState;
@@ -48,13 +57,35 @@ static class Program
 		Tap(ButtonsDB.cGeneral_PlayBtn);
 		Run(5f, () => Application.loadedLevelName != "Game");
 
-		// The rider's throttle: no script of the game drives the bike, the host gives it its speed.
-		Say("> the bike rides at 20 m/s");
-		s_bike.rigidbody.velocity = s_bike.forward * 20f;
+		// The bike speeds up by itself and rides through the pickups of the middle lane. The player
+		// taps Armour, tilts into the traffic's lane while the shield is up, and back.
+		Run(13f);
+		Tap(ButtonsDB.cInGame_Armour);
+		Tilt(0.25f, 1f);
+		Run(2.5f);
+		Tilt(-0.25f, 1f);
 		Run(70f, () => s_crashTime < 0f);
 		// The crash scene plays in slow motion, on real time.
 		Run(6f);
 		Say("run over; sessions played: " + ControlSystem.SharedInstance().getTotalGamesPlayed());
+
+		// Restart, on the SaveMe screen: a new run.
+		Tap(ButtonsDB.cResult_Restart);
+		Say("rider on the bike again: " + (s_rider.parent.parent == s_bike) + ", bike " + s_bc.m_currentSpeed.ToString("0") + " m/s at z " + s_bike.position.z.ToString("0"));
+		s_crashTime = -1f;
+		s_nextReport = Time.realtimeSinceStartup + 4f;
+		Run(16f, () => s_crashTime < 0f);
+		Run(1f);
+		Say("run over; sessions played: " + ControlSystem.SharedInstance().getTotalGamesPlayed());
+	}
+
+	// The player tilts the phone for a while, then holds it level.
+	static void Tilt(float x, float seconds)
+	{
+		Say("> tilt " + (x > 0 ? "right" : "left"));
+		s_tilt = x;
+		Run(seconds);
+		s_tilt = 0f;
 	}
 
 	// Frames of 1/60 s for at most the given time, while the condition holds.
@@ -62,6 +93,7 @@ static class Program
 	{
 		for (int i = 0; i < seconds * 60f && (going == null || going()); i++)
 		{
+			Input.SetAcceleration(new Vector3(s_tilt, 0, 0));
 			EngineLoop.Frame(1f / 60f);
 			Observe();
 		}
@@ -132,6 +164,28 @@ static class Program
 		if (blast && !s_blast) Say("rocket exploded " + off.z.ToString("0") + " m ahead of the bike, " + Mathf.Abs(off.x).ToString("0") + " m aside");
 		s_blast = blast;
 
+		// The power-ups, the notices, and the pickups and cars the bike meets.
+		string notice = s_notice.animation.isPlaying ? s_notice.text : "";
+		if (notice != s_lastNotice && (s_lastNotice = notice) != "") Say("notice \"" + notice + "\"");
+		// The collect effect's clip ends with its event, which the host sends.
+		bool collecting;
+		s_shown.TryGetValue("collect effect", out collecting);
+		Show("collect effect", s_collect.gameObject.activeSelf && s_collect.animation.isPlaying);
+		if (collecting && !s_collect.animation.isPlaying) s_collect.SendMessage("OnAnimFinished");
+		Show("magnet", s_bc.m_magnet.activeSelf);
+		Show("shield", s_processor.m_shield.activeSelf);
+		Show("nitro, police and camera in their nitro state,", s_bc.m_usingNitro && s_follower.currentState == FollowerState.UsingNitro);
+		string lane = "bike in the lane at x " + Mathf.RoundToInt(s_bike.position.x);
+		if (s_crashTime < 0f && lane != s_lane) Say(s_lane = lane);
+		foreach (Object o in Object.FindObjectsOfType(typeof(Transform)))
+		{
+			Transform t = (Transform)o;
+			if (t.tag != Tags.c_aiCar && t.tag != Tags.c_childCoin) continue;
+			bool near = Vector3.Distance(t.position, s_bike.position) < 1.5f;
+			if (near && s_near.Add(t)) Say(t.tag == Tags.c_aiCar ? "the bike rides through a car" + (s_processor.m_shield.activeSelf ? " behind its shield" : "") : "the magnet pulled a coin to the bike");
+			if (!near) s_near.Remove(t);
+		}
+
 		if (s_crashTime < 0f && s_catcher.IsPlayerCrashed())
 		{
 			s_crashTime = s_nextReport = Time.realtimeSinceStartup;
@@ -155,6 +209,15 @@ static class Program
 			+ (s_crashTime < 0f ? "" : ", rider " + (s_rider.position.y - spot.y).ToString("0.0") + " m up"));
 	}
 
+	// A line when something of the run comes on or goes off.
+	static void Show(string what, bool on)
+	{
+		bool was;
+		s_shown.TryGetValue(what, out was);
+		if (on != was) Say(what + (on ? " on" : " off"));
+		s_shown[what] = on;
+	}
+
 	static void OnLevelLoaded(string level)
 	{
 		// The loading screen's caption is read as the level changes.
@@ -170,14 +233,7 @@ static class Program
 	// Level "UI": the 2D camera, touch input, the audio, the processor and its screens.
 	static void LayOutMenus()
 	{
-		GameObject cam = Go(Constants.cUI_OrthoCameraName, null, 0, 0, -100);
-		Camera view = cam.AddComponent<Camera>();
-		view.orthographic = true;
-		cam.AddComponent<OrthoCamera>();
-		TouchInputManager touch = new GameObject("TouchInputManager").AddComponent<TouchInputManager>();
-		touch.mainCamera = view;
-		touch.layersAllowedToTouch = 1 << LayerMask.NameToLayer("UI");
-
+		UICamera();
 		GameObject audio = Audio(AudioManager.eScene.Menu);
 		Sound(audio, AudioLibrary.c_MenuBg_Music, 60f, true, true, true);
 		Sound(audio, AudioLibrary.c_Button_Sfx, 0.2f, false, false, false);
@@ -225,6 +281,18 @@ static class Program
 		home.gameObject.SetActive(true);
 	}
 
+	// The 2D camera of the screens, and the touch input that casts through it onto layer "UI".
+	static void UICamera()
+	{
+		GameObject cam = Go(Constants.cUI_OrthoCameraName, null, 0, 0, -100);
+		Camera view = cam.AddComponent<Camera>();
+		view.orthographic = true;
+		cam.AddComponent<OrthoCamera>();
+		TouchInputManager touch = new GameObject("TouchInputManager").AddComponent<TouchInputManager>();
+		touch.mainCamera = view;
+		touch.layersAllowedToTouch = 1 << LayerMask.NameToLayer("UI");
+	}
+
 	// Level "LoadingScene": the caption and the bar of the loading screen.
 	static void LayOutLoadingScreen()
 	{
@@ -238,8 +306,10 @@ static class Program
 	// script find what it looks up in Awake; GameController's Start runs before those reading the bike.
 	static void LayOutGame()
 	{
-		// The screens: the in-game screen with its crash notice, and the SaveMe offer.
-		UICentralisedProcessor processor = new GameObject("UICentralisedProcessor").AddComponent<UICentralisedProcessor>();
+		// The screens: the in-game screen with its notices and its Armour button, and the SaveMe
+		// offer with its Restart button. The shield and the sonic wait switched off.
+		UICamera();
+		UICentralisedProcessor processor = s_processor = new GameObject("UICentralisedProcessor").AddComponent<UICentralisedProcessor>();
 		InGameUIController inGame = Screen<InGameUIController>("InGameScreen");
 		GameObject note = Go("Notification", inGame.transform);
 		inGame.m_notification = note.AddComponent<ObjectiveNotification>();
@@ -248,14 +318,23 @@ static class Program
 		noteAnim.playAutomatically = false;
 		noteAnim.AddClip(new AnimationClip("ObjectiveNotification", 2f), "ObjectiveNotification");
 		processor.m_ingameScreenUIController = inGame;
+		Tab(ButtonsDB.cInGame_Armour, inGame, 380, -260);
 		inGame.gameObject.SetActive(true);
 		UIController saveMe = Screen<UIController>("SaveMeScreen");
+		Tab(ButtonsDB.cResult_Restart, saveMe, 0, 0);
+		processor.m_shield = Off("Shield");
+		processor.m_shield.AddComponent<Rigidbody>().isKinematic = true;
+		Box(processor.m_shield, Vector3.zero, new Vector3(3, 2, 1), true, null);
+		processor.m_shield.AddComponent<Shield>();
+		processor.m_sonic = Off("Sonic");
+		processor.m_powerUpDuration = 5;
 
 		// The music: the opening track, then the looping one, and the crash track.
 		GameObject audio = Audio(AudioManager.eScene.Game);
 		Sound(audio, AudioLibrary.c_Bg_InitialBgMusic, 8f, true, false, false);
 		Sound(audio, AudioLibrary.c_Bg_Music_High, 40f, true, true, false);
 		Sound(audio, AudioLibrary.c_Bg_Crash, 20f, true, false, false);
+		Sound(audio, AudioLibrary.c_Button_Sfx, 0.2f, false, false, false);
 		audio.SetActive(true);
 
 		GameController game = new GameObject("GameController").AddComponent<GameController>();
@@ -268,6 +347,7 @@ static class Program
 		chunks.m_chunkPrefabs = new GameObject[] { ChunkPrefab() };
 		chunks.m_propSetPrefabs = new GameObject[] { props };
 		chunks.m_trackElementSetPrefabs = new GameObject[] { TrafficPrefab() };
+		chunks.m_powerUpPrefabs = new GameObject[] { Pickup(CPowerUp.ePowerUpType.ePowerUp_Nitro), Pickup(CPowerUp.ePowerUpType.ePowerUp_CoinMagnet) };
 		track.SetActive(true);
 
 		// The helicopter is switched on first, so it wakes before HelicopterAttack hides it.
@@ -323,11 +403,29 @@ static class Program
 		bike.tag = Tags.c_Player;
 		bike.AddComponent<Rigidbody>();
 		Box(bike, new Vector3(0, 0.65f, 0), new Vector3(0.6f, 1.2f, 1.6f), false, null);
-		BikeController bc = bike.AddComponent<BikeController>();
+		BikeController bc = s_bc = bike.AddComponent<BikeController>();
+		bc.m_maxSpeed = 20;
+		bc.m_acceleration = 4;
+		bc.m_powerUpDuration = 4;
 		bc.m_wheelFL = Go("WheelFront", bike.transform, 0, 0.4f, 0.7f).AddComponent<WheelCollider>();
 		bc.m_wheelFL.radius = 0.4f;
+		bc.m_bikeFollower = s_follower = follower;
+		// The coin magnet rides ahead of the bike, switched off until it is picked up.
+		bc.m_magnet = Off("Magnet");
+		bc.m_magnet.transform.parent = bike.transform;
+		bc.m_magnet.AddComponent<Rigidbody>().isKinematic = true;
+		Box(bc.m_magnet, Vector3.zero, new Vector3(10, 2, 10), true, Tags.c_magnet);
+		bc.m_magnet.AddComponent<Magnet>();
+		GameObject collect = Go("CollectEffect", bike.transform);
+		Animation collectAnim = collect.AddComponent<Animation>();
+		collectAnim.playAutomatically = false;
+		collectAnim.clip = new AnimationClip("Collect", 0.5f);
+		collectAnim.AddClip(collectAnim.clip, "Collect");
+		s_collect = collect.AddComponent<CollectEffect>();
+		s_collect.m_bikeTransform = bike.transform;
 		BikeEssentialComponents parts = new BikeEssentialComponents { m_GameObjectRef = bike, m_TransformRef = bike.transform, m_BikeControllerRef = bc };
 		parts.m_TriggerCatcherRef = s_catcher = bike.AddComponent<TriggerCatcher>();
+		s_catcher.m_collectEffect = s_collect;
 		parts.m_SaveMeRef = bike.AddComponent<SaveMe>();
 		parts.m_SaveMeRef.m_saveMeUIController = saveMe;
 		parts.m_CrashControllerRef = bike.AddComponent<CrashSceneController>();
@@ -346,6 +444,15 @@ static class Program
 		game.m_bikes = new BikeEssentialComponents[] { parts };
 		bike.SetActive(true);
 		s_bike = bike.transform;
+
+		// What the Restart button resets, in its order.
+		ResetLevel reset = new GameObject("ResetLevel").AddComponent<ResetLevel>();
+		reset.m_AudioManagerRef = audio.GetComponent<AudioManager>();
+		reset.m_ChunkManagerRef = chunks;
+		reset.m_GameControllerRef = game;
+		reset.m_HelicopterAttackComponentRef = heliAttack;
+		reset.m_bikeFollowerComponentRef = follower;
+		reset.m_policePatrolComponentRef = patrol;
 		s_nextReport = Time.realtimeSinceStartup + 5f;
 	}
 
@@ -361,7 +468,7 @@ static class Program
 			chunk.m_lanes[i] = Go("Lane" + i, c.transform, (i - 2) * 2f);
 			for (int p = 0; p <= 10; p++) Go("Point" + p, chunk.m_lanes[i].transform, 0, 0, p * 10);
 		}
-		chunk.m_PlacementMarkers = new GameObject[] { Go("Start", c.transform), Go("End", c.transform, 0, 0, 100), Go("PostEnd", c.transform, 0, 0, 90) };
+		chunk.m_PlacementMarkers = new GameObject[] { Go("Start", c.transform), Go("End", c.transform, 0, 0, 100), Go("PostEnd", c.transform, 0, 0, 90), Go("PowerUp", c.transform, 0, 0, 50) };
 		chunk.m_collider = Box(Go("Road", c.transform), new Vector3(0, -0.5f, 50), new Vector3(12, 1, 100), false, null);
 		GameObject[] road = { chunk.m_collider.gameObject, Go("LeftWall", c.transform, -6.5f), Go("RightWall", c.transform, 6.5f) };
 		for (int i = 0; i < 3; i++) road[i].layer = LayerMask.NameToLayer("Road");
@@ -385,7 +492,25 @@ static class Program
 		GameObject bump = Go("Bump", elements.m_obstacleContainer.transform, 0, 0, 60);
 		bump.AddComponent<CTrackElement>().m_CollionSoundClip = Clip("Bump", 0.5f);
 		Box(bump, new Vector3(0, 0.15f, 0), new Vector3(3, 0.3f, 1), true, Tags.c_Stumble);
+		// Coins on the outer lanes, which only a magnet brings to the bike.
+		elements.m_collectableContainer = Go("Coins", set.transform);
+		for (int x = -4; x <= 4; x += 8)
+		{
+			GameObject coin = Go("Coin", elements.m_collectableContainer.transform, x, 0.5f, 70);
+			coin.AddComponent<CTrackElement>();
+			coin.AddComponent<Movebytransfrom>();
+			Box(coin, Vector3.zero, new Vector3(0.5f, 0.5f, 0.5f), true, Tags.c_childCoin);
+		}
 		return set;
+	}
+
+	// A power-up pickup of the given type, laid on a chunk's power-up marker.
+	static GameObject Pickup(CPowerUp.ePowerUpType type)
+	{
+		GameObject pickup = GameObject.CreatePrefab(type.ToString());
+		pickup.AddComponent<CPowerUp>().m_powerUpType = type;
+		Box(pickup, new Vector3(0, 0.75f, 0), new Vector3(1.5f, 1.5f, 1.5f), true, null);
+		return pickup;
 	}
 
 	static GameObject Go(string name, Transform parent = null, float x = 0, float y = 0, float z = 0)
