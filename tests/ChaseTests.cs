@@ -165,10 +165,11 @@ class Stage
 		bc.m_acceleration = 0;
 		bc.m_wheelFL = Go("WheelFL", bike.transform, 0, 0, 0.8f).AddComponent<WheelCollider>();
 		bc.m_bikeFollower = cam;
-		// The coin magnet, switched off, and the effect played on a pickup.
+		// The coin magnet, switched off, a body of its own so that what it touches does not reach the
+		// bike; and the effect played on a pickup.
 		bc.m_magnet = Off("Magnet", bike.transform);
 		bc.m_magnet.tag = Tags.c_magnet;
-		Box(bc.m_magnet, 10, true, false);
+		Box(bc.m_magnet, 10, true, true);
 		bc.m_magnet.AddComponent<Magnet>();
 		GameObject fx = Go("Collect", bike.transform);
 		Animation anim = fx.AddComponent<Animation>();
