@@ -49,7 +49,8 @@ public class BikeController : MonoBehaviour
 
 	void FixedUpdate()
 	{
-		// Heads along the chunk it is on; off the chunk's lane points it keeps its heading.
+		// Speeds up and heads along the chunk it is on; off the chunk's lane points it keeps its
+		// heading.
 		m_currentSpeed = Mathf.MoveTowards(m_currentSpeed, m_maxSpeed, m_acceleration * Time.deltaTime);
 		CChunk chunk = m_chunkSensor.m_currentChunk;
 		Vector3 direction = chunk.GetDirectionAt(m_transform.position);
