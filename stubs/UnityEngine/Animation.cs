@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Loop = 2, PingPong = 4, ClampForever = 8 }
 
 	public sealed class AnimationClip : Object
 	{
@@ -12,7 +12,6 @@ namespace UnityEngine
 		public float length { get { return m_length; } }
 		public WrapMode wrapMode;
 
-		public AnimationClip() { }
 		// Stand-in only: a named clip of the given length in seconds.
 		public AnimationClip(string name, float length) { m_name = name; m_length = length; }
 	}

@@ -25,8 +25,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { s_values[key] = value; }
 		public static void SetFloat(string key, float value) { s_values[key] = value; }
 		public static void SetString(string key, string value) { s_values[key] = value; }
-		public static bool HasKey(string key) { return s_values.ContainsKey(key); }
-		public static void DeleteKey(string key) { s_values.Remove(key); }
 		public static void DeleteAll() { s_values.Clear(); }
 		public static void Save() { }
 	}
@@ -35,7 +33,6 @@ namespace UnityEngine
 	{
 		internal string m_text = "";
 		public string text { get { return m_text; } }
-		public override string ToString() { return m_text; }
 	}
 
 	public static class Resources
@@ -58,12 +55,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static Object Load(string path, Type systemTypeInstance)
-		{
-			Object o = Load(path);
-			return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
-		}
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_done = true }; }
 	}
 
@@ -75,22 +66,19 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object message) { Console.WriteLine(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 		public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 	}
 
-	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+	public enum SendMessageOptions { RequireReceiver = 0 }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
 		public Type m_Type0, m_Type1, m_Type2;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
 	}
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }

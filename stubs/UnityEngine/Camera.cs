@@ -72,14 +72,6 @@ namespace UnityEngine
 		}
 
 		// Screen position in pixels; z is the distance in front of the camera.
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			Vector3 n, f;
-			ViewLine(position, out n, out f);
-			float t = (-position.z - n.z) / (f.z - n.z);
-			return cameraToWorldMatrix.MultiplyPoint(n + (f - n) * t);
-		}
-
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			Vector3 v = worldToCameraMatrix.MultiplyPoint(position);

@@ -15,27 +15,18 @@ namespace UnityEngine
 		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
 		internal override string GetName() { return m_gameObject != null ? m_gameObject.name : m_name; }
 		internal override void SetName(string value) { if (m_gameObject != null) m_gameObject.name = value; else m_name = value; }
-		public bool CompareTag(string t) { return m_gameObject.tag == t; }
 
 		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return m_gameObject.GetComponent<T>(); }
 		public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return m_gameObject.GetComponentsInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return m_gameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { m_gameObject.SendMessage(methodName, options); }
 
 		public Rigidbody rigidbody { get { return m_gameObject.rigidbody; } }
-		public Collider collider { get { return m_gameObject.collider; } }
 		public AudioSource audio { get { return m_gameObject.audio; } }
 		public Animation animation { get { return m_gameObject.animation; } }
 		public Renderer renderer { get { return m_gameObject.renderer; } }
 		public Camera camera { get { return m_gameObject.camera; } }
-		public ParticleSystem particleSystem { get { return m_gameObject.particleSystem; } }
-		public ParticleEmitter particleEmitter { get { return m_gameObject.particleEmitter; } }
 
 		// Life cycle, driven by GameObject and EngineLoop.
 		internal virtual bool IsEnabled { get { return true; } }
@@ -96,7 +87,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { EngineLoop.CancelInvokes(this, null); }
 		public void CancelInvoke(string methodName) { EngineLoop.CancelInvokes(this, methodName); }
-		public bool IsInvoking() { return EngineLoop.IsInvoking(this, null); }
 		public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return StartRoutine(routine, null); }
@@ -120,8 +110,6 @@ namespace UnityEngine
 			}
 			return EngineLoop.StartRoutine(this, routine, methodName);
 		}
-		public void StopCoroutine(string methodName) { EngineLoop.StopRoutines(this, c => c.m_methodName == methodName); }
-		public void StopCoroutine(IEnumerator routine) { EngineLoop.StopRoutines(this, c => c.m_root == routine); }
 		public void StopAllCoroutines() { EngineLoop.StopRoutines(this, c => true); }
 	}
 

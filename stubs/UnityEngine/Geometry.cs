@@ -8,8 +8,6 @@ namespace UnityEngine
 		public Rect(float left, float top, float width, float height) { x = left; y = top; this.width = width; this.height = height; }
 
 		public Vector2 center { get { return new Vector2(x + width * 0.5f, y + height * 0.5f); } }
-
-		public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
 	}
 
 	public struct Bounds
@@ -24,8 +22,6 @@ namespace UnityEngine
 
 		public void SetMinMax(Vector3 min, Vector3 max) { extents = (max - min) * 0.5f; center = min + extents; }
 		public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
-
-		public override string ToString() { return string.Format("Center: {0}, Extents: {1}", center, extents); }
 	}
 
 	public struct Plane
@@ -52,7 +48,5 @@ namespace UnityEngine
 
 		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
 		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-
-		public override string ToString() { return string.Format("Origin: {0}, Dir: {1}", m_Origin, m_Direction); }
 	}
 }

@@ -5,7 +5,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended = 3, Canceled }
 
 	public struct Touch
 	{
@@ -19,7 +19,7 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0, Return = 13, Escape = 27, Space = 32
+		Escape = 27
 	}
 
 	public static class Input
@@ -47,7 +47,6 @@ namespace UnityEngine
 		int m_Mask;
 
 		public int value { get { return m_Mask; } set { m_Mask = value; } }
-		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
 
 		// Layer names come from ProjectSettings/Layers.txt beside the build output ("<number> <name>" a line).
@@ -72,6 +71,5 @@ namespace UnityEngine
 			}
 		}
 		public static int NameToLayer(string layerName) { return Array.IndexOf(Names, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? Names[layer] ?? "" : ""; }
 	}
 }

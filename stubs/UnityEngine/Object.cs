@@ -35,7 +35,6 @@ namespace UnityEngine
 		}
 		public override int GetHashCode() { return m_id; }
 
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, position, rotation); }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }

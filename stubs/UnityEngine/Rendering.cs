@@ -45,13 +45,6 @@ namespace UnityEngine
 
 		public int[] GetTriangles(int submesh) { return (int[])m_SubMeshes[submesh].Clone(); }
 
-		public void Clear()
-		{
-			m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_Uv = new Vector2[0]; m_Colors = new Color[0];
-			m_SubMeshes = new List<int[]> { new int[0] };
-			m_Bounds = new Bounds();
-		}
-
 		public void RecalculateBounds()
 		{
 			if (m_Vertices.Length == 0) { m_Bounds = new Bounds(); return; }
@@ -94,7 +87,6 @@ namespace UnityEngine
 			m_Offsets = new Dictionary<string, Vector2>(source.m_Offsets);
 		}
 
-		public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
 		public void SetColor(string propertyName, Color color) { m_Colors[propertyName] = color; }
@@ -108,8 +100,6 @@ namespace UnityEngine
 	public class Texture : Object
 	{
 		internal int m_Width, m_Height;
-		public int width { get { return m_Width; } }
-		public int height { get { return m_Height; } }
 	}
 
 	public class Texture2D : Texture

@@ -1,9 +1,9 @@
 // Stand-in for the engine's TextMesh (with its TextAnchor and TextAlignment): keeps the text settings.
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperLeft, MiddleCenter = 4, MiddleRight }
 
-	public enum TextAlignment { Left, Center, Right }
+	public enum TextAlignment { Left }
 
 	[RequireComponent(typeof(MeshRenderer))]
 	public sealed class TextMesh : Component
