@@ -171,7 +171,7 @@ static class Program
 		bool collecting;
 		s_shown.TryGetValue("collect effect", out collecting);
 		Show("collect effect", s_collect.gameObject.activeSelf && s_collect.animation.isPlaying);
-		if (collecting && !s_collect.animation.isPlaying) s_collect.SendMessage("OnAnimFinished");
+		if (collecting && !s_collect.animation.isPlaying) s_collect.gameObject.SendMessage("OnAnimFinished");
 		Show("magnet", s_bc.m_magnet.activeSelf);
 		Show("shield", s_processor.m_shield.activeSelf);
 		Show("nitro, police and camera in their nitro state,", s_bc.m_usingNitro && s_follower.currentState == FollowerState.UsingNitro);
