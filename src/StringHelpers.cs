@@ -16,6 +16,7 @@ public static class StringHelpers
 	
 	public static string FloatToTimeString(float time)
 	{
+		time = Mathf.Round(time * 100) / 100;
 		// Whole hours are dropped: 125.5 gives "2:05.50", and so does 3725.5.
 		int minutes = (int)(time % 3600) / 60;
 		float seconds = (time % 60);
@@ -25,7 +26,7 @@ public static class StringHelpers
 	public static string MetersToFeetInches(float meters)
 	{
 		// Inches per metre. 1 m is 39.37 in, which is 3 ft plus 3.37 in, printed as 3' 3".
-		float inchesTotal = meters * 39.3700787f;
+		float inchesTotal = Mathf.Round(meters * 39.3700787f);
 		int ft = (int)(inchesTotal * (1/12f));
 		inchesTotal -= (ft * 12);
 		return string.Format("{0}' {1:0}\"", ft, inchesTotal);

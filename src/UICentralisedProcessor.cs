@@ -51,7 +51,8 @@ public class UICentralisedProcessor : MonoBehaviour
 			startPowerUp (m_sonic, NotificationDB.c_Notificaton_Sonic, "endSonic");
 			break;
 		case ButtonsDB.cResult_Restart:
-			popController (parent);
+			// The SaveMe screen shows outside the stack of screens, so it is hidden here.
+			parent.onExit ();
 			CancelInvoke ();
 			endShield ();
 			endSonic ();
@@ -92,14 +93,14 @@ public class UICentralisedProcessor : MonoBehaviour
 		controller.onEnter ();
 	}
 
-	// Hides the screen; when it is the top one, the screen below it shows again.
+	// Leaves the top screen for the one below it, which shows again. Leaving any other screen, or
+	// one with no screen below it, changes nothing.
 	public void popController (UIController controller)
 	{
-		controller.onExit ();
-		if (m_controllersStack.Count > 0 && m_controllersStack.Peek () == controller) {
+		if (m_controllersStack.Count > 1 && m_controllersStack.Peek () == controller) {
+			controller.onExit ();
 			m_controllersStack.Pop ();
-			if (m_controllersStack.Count > 0)
-				m_controllersStack.Peek ().onEnter ();
+			m_controllersStack.Peek ().onEnter ();
 		}
 	}
 }

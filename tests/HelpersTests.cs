@@ -43,6 +43,9 @@ public class HelpersTests
 		Assert.Equal("Max Speed", StringHelpers.CamelCaseToWords("maxSpeed"));
 		Assert.Equal("2:05.50", StringHelpers.FloatToTimeString(3725.5f));
 		Assert.Equal("3' 3\"", StringHelpers.MetersToFeetInches(1));
+		// Rounded before splitting, so no "60" seconds or "12" inches.
+		Assert.Equal("1:00.00", StringHelpers.FloatToTimeString(59.999f));
+		Assert.Equal("6' 0\"", StringHelpers.MetersToFeetInches(1.82f));
 	}
 
 	[Theory]

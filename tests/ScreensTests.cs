@@ -178,9 +178,13 @@ public class ScreensTests
 		EngineLoop.Frame(0.02f);
 		Assert.False(common.m_activitySpinnerGO.activeSelf);
 
+		// Back on Home, before and after the store was open, leaves Home shown.
+		Touch(back, TouchPhase.Ended);
 		processor.pushController(home, store);
 		Touch(back, TouchPhase.Ended);
 		Assert.False(Shown(store));
+		Assert.True(Shown(home));
+		Touch(back, TouchPhase.Ended);
 		Assert.True(Shown(home));
 	}
 
