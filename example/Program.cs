@@ -25,7 +25,7 @@ static class Program
 	static ChunkSensor s_sensor;
 	static CHeli s_heli;
 	static string s_heliState;
-	static bool s_blast;
+	static bool s_blast, s_bombLanded, s_bombPassed;
 	static float s_crashTime = -1f, s_nextReport, s_barFill;
 	static Vector3 s_crashSpot;
 
@@ -58,10 +58,13 @@ static class Program
 		Run(5f, () => Application.loadedLevelName != "Game");
 
 		// The bike speeds up by itself and rides through the pickups of the middle lane. The player
-		// taps Armour, tilts into the traffic's lane while the shield is up, and back.
-		Run(13f);
+		// tilts out of the lane where the helicopter's bomb lies, taps Armour, tilts into the
+		// traffic's lane while the shield is up, and back.
+		Run(9f);
+		Tilt(-0.25f, 1f);
+		Run(3f);
 		Tap(ButtonsDB.cInGame_Armour);
-		Tilt(0.25f, 1f);
+		Tilt(0.5f, 1f);
 		Run(2.5f);
 		Tilt(-0.25f, 1f);
 		Run(70f, () => s_crashTime < 0f);
@@ -71,10 +74,13 @@ static class Program
 
 		// Restart, on the SaveMe screen: a new run.
 		Tap(ButtonsDB.cResult_Restart);
-		Say("rider on the bike again: " + (s_rider.parent.parent == s_bike) + ", bike " + s_bc.m_currentSpeed.ToString("0") + " m/s at z " + s_bike.position.z.ToString("0"));
+		Say("rider on the bike again: " + (s_rider.parent.parent == s_bike) + ", bike " + s_bc.m_currentSpeed.ToString("0") + " km/h at z " + s_bike.position.z.ToString("0"));
 		s_crashTime = -1f;
 		s_nextReport = Time.realtimeSinceStartup + 4f;
-		Run(16f, () => s_crashTime < 0f);
+		// This time the player tilts into the traffic's lane with no shield.
+		Run(12f);
+		Tilt(0.25f, 1f);
+		Run(20f, () => s_crashTime < 0f);
 		Run(1f);
 		Say("run over; sessions played: " + ControlSystem.SharedInstance().getTotalGamesPlayed());
 	}
@@ -163,6 +169,13 @@ static class Program
 		Vector3 off = s_heli.m_explosion.transform.position - s_bike.position;
 		if (blast && !s_blast) Say("rocket exploded " + off.z.ToString("0") + " m ahead of the bike, " + Mathf.Abs(off.x).ToString("0") + " m aside");
 		s_blast = blast;
+		Transform dropped = s_heli.m_bomb.transform;
+		bool landed = dropped.GetComponent<Bomb>().m_hasHitTheGround;
+		if (landed && !s_bombLanded) Say("bomb landed on the road " + (dropped.position.z - s_bike.position.z).ToString("0") + " m ahead of the bike, in the lane at x " + dropped.position.x.ToString("0"));
+		if (!landed && s_bombLanded) Say("bomb back under the helicopter: " + (dropped.parent == s_heli.transform));
+		if (landed && dropped.position.z < s_bike.position.z && !s_bombPassed) Say("the bike passes the bomb " + Mathf.Abs(dropped.position.x - s_bike.position.x).ToString("0") + " m aside");
+		s_bombPassed = landed && (s_bombPassed || dropped.position.z < s_bike.position.z);
+		s_bombLanded = landed;
 
 		// The power-ups, the notices, and the pickups and cars the bike meets.
 		string notice = s_notice.animation.isPlaying ? s_notice.text : "";
@@ -180,7 +193,7 @@ static class Program
 		foreach (Object o in Object.FindObjectsOfType(typeof(Transform)))
 		{
 			Transform t = (Transform)o;
-			if (t.tag != Tags.c_aiCar && t.tag != Tags.c_childCoin) continue;
+			if (t.tag != Tags.c_aiCar && (t.tag != Tags.c_childCoin || !s_bc.m_magnet.activeSelf)) continue;
 			bool near = Vector3.Distance(t.position, s_bike.position) < 1.5f;
 			if (near && s_near.Add(t)) Say(t.tag == Tags.c_aiCar ? "the bike rides through a car" + (s_processor.m_shield.activeSelf ? " behind its shield" : "") : "the magnet pulled a coin to the bike");
 			if (!near) s_near.Remove(t);
@@ -404,8 +417,8 @@ static class Program
 		bike.AddComponent<Rigidbody>();
 		Box(bike, new Vector3(0, 0.65f, 0), new Vector3(0.6f, 1.2f, 1.6f), false, null);
 		BikeController bc = s_bc = bike.AddComponent<BikeController>();
-		bc.m_maxSpeed = 20;
-		bc.m_acceleration = 4;
+		bc.m_maxSpeed = 72;
+		bc.m_acceleration = 14.4f;
 		bc.m_powerUpDuration = 4;
 		bc.m_wheelFL = Go("WheelFront", bike.transform, 0, 0.4f, 0.7f).AddComponent<WheelCollider>();
 		bc.m_wheelFL.radius = 0.4f;

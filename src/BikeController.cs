@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// The bike's ride and state that the camera, sound, police, helicopter and sensors read, and its
@@ -9,7 +10,9 @@ public class BikeController : MonoBehaviour
 {
 	public float m_currentSpeed;
 	public float m_maxSpeed = 60.0f;
-	// How fast the bike speeds up, in m/s each second, and moves sideways at full tilt or touch, in m/s.
+	// The speeds are in km/h, as the speedometer shows them, and the speed-up in km/h each second;
+	// the body moves along the track at m_currentSpeed / 3.6 m/s. It moves sideways at full tilt
+	// or touch at m_sidewaysSpeed m/s.
 	public float m_acceleration = 5.0f;
 	public float m_sidewaysSpeed = 8.0f;
 	public Transform m_transform;
@@ -30,6 +33,9 @@ public class BikeController : MonoBehaviour
 	private bool m_useTouch;
 	private float m_sensitivity;
 	private bool m_wasBikeCollidingWithWall;
+	// The bike's distance from the left-most lane, which only the steering changes, so that it
+	// keeps its place across the road through bends.
+	private float m_fromLeft;
 	private Vector3 m_startPosition;
 	private Quaternion m_startRotation;
 
@@ -45,6 +51,8 @@ public class BikeController : MonoBehaviour
 	{
 		m_useTouch = PlayerPrefs.GetInt(Constants.kPreference_UseTouch) == 1;
 		m_sensitivity = PlayerPrefs.GetFloat(Constants.kPreference_Sensitivity, 1.0f);
+		float width;
+		m_fromLeft = FromLeft(CChunkManager.Instance.GetChunkAtIndex(0), out width);
 	}
 
 	void FixedUpdate()
@@ -60,17 +68,10 @@ public class BikeController : MonoBehaviour
 		}
 
 		// The player moves it sideways, no further out than the chunk's outer lanes.
-		float sideways = Steering() * m_sidewaysSpeed;
-		int lanePoint = chunk.GetLanePoint(m_transform.position);
-		if (lanePoint != -1)
-		{
-			Vector3 leftMost = ((Transform)chunk.GetLanePoints(CChunk.eLaneType.eLaneLeftMost)[lanePoint]).position;
-			Vector3 rightMost = ((Transform)chunk.GetLanePoints(CChunk.eLaneType.eLaneRightMost)[lanePoint]).position;
-			float fromLeft = Vector3.Dot(m_transform.position - leftMost, m_transform.right);
-			float width = Vector3.Dot(rightMost - leftMost, m_transform.right);
-			sideways = Mathf.Clamp(sideways, -fromLeft / Time.deltaTime, (width - fromLeft) / Time.deltaTime);
-		}
-		rigidbody.velocity = m_transform.forward * m_currentSpeed + m_transform.right * sideways + Vector3.up * rigidbody.velocity.y;
+		float width;
+		float fromLeft = FromLeft(chunk, out width);
+		m_fromLeft = Mathf.Clamp(m_fromLeft + Steering() * m_sidewaysSpeed * Time.deltaTime, 0.0f, width);
+		rigidbody.velocity = m_transform.forward * m_currentSpeed / 3.6f + m_transform.right * (m_fromLeft - fromLeft) / Time.deltaTime + Vector3.up * rigidbody.velocity.y;
 
 		// WallSensor sets the flag; the scrape sounds as the bike meets a wall.
 		if (m_isBikeCollidingWithWall && !m_wasBikeCollidingWithWall)
@@ -78,6 +79,25 @@ public class BikeController : MonoBehaviour
 			m_bikesound.PlaySidewallCollisionSound();
 		}
 		m_wasBikeCollidingWithWall = m_isBikeCollidingWithWall;
+	}
+
+	// The bike's distance from the chunk's left-most lane across its heading, and the width to the
+	// right-most lane, at the lane points of its segment; off them, at the chunk's nearer end.
+	float FromLeft(CChunk chunk, out float width)
+	{
+		ArrayList leftLane = chunk.GetLanePoints(CChunk.eLaneType.eLaneLeftMost);
+		Vector3 position = m_transform.position;
+		int lanePoint = chunk.GetLanePoint(position);
+		if (lanePoint == -1)
+		{
+			Vector3 first = ((Transform)leftLane[0]).position;
+			Vector3 last = ((Transform)leftLane[leftLane.Count - 1]).position;
+			lanePoint = (position - first).sqrMagnitude < (position - last).sqrMagnitude ? 0 : leftLane.Count - 1;
+		}
+		Vector3 leftMost = ((Transform)leftLane[lanePoint]).position;
+		Vector3 rightMost = ((Transform)chunk.GetLanePoints(CChunk.eLaneType.eLaneRightMost)[lanePoint]).position;
+		width = Vector3.Dot(rightMost - leftMost, m_transform.right);
+		return Vector3.Dot(position - leftMost, m_transform.right);
 	}
 
 	// From -1 (left) to 1 (right): a touch on the left or right half of the screen when the player
@@ -148,6 +168,8 @@ public class BikeController : MonoBehaviour
 		enabled = true;
 		m_transform.position = m_startPosition;
 		m_transform.rotation = m_startRotation;
+		float width;
+		m_fromLeft = FromLeft(CChunkManager.Instance.GetChunkAtIndex(0), out width);
 		rigidbody.velocity = Vector3.zero;
 		rigidbody.angularVelocity = Vector3.zero;
 		m_currentSpeed = 0.0f;

@@ -1,9 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// A helicopter's bomb. After the drop it falls, and the first thing it hits marks it as landed:
-/// it goes back under the helicopter where it hung, kinematic and switched off, ready to drop
-/// again. A hit on the bike crashes it through the bike's TriggerCatcher, which catches the Bomb tag.
+/// A helicopter's bomb. After the drop it falls until it meets the road, any collider that is not a
+/// trigger, and lies there: a bike that rides into it crashes through its TriggerCatcher, which
+/// catches the Bomb tag. When the flight is over and the helicopter is switched off, it goes back
+/// under the helicopter where it hung, kinematic, ready to drop again.
 /// </summary>
 public class Bomb : MonoBehaviour
 {
@@ -27,15 +28,24 @@ public class Bomb : MonoBehaviour
 
 	void OnTriggerEnter(Collider other)
 	{
-		// While it hangs it rides along kinematic; only the falling bomb lands.
-		if (rigidbody.isKinematic)
+		// While it hangs it rides along kinematic; only the road lands the falling bomb, not a
+		// trigger such as a chunk's enter or exit trigger.
+		if (rigidbody.isKinematic || other.isTrigger)
 			return;
 
 		m_hasHitTheGround = true;
-		transform.parent = m_parent;
-		transform.localPosition = m_localPosition;
-		transform.localRotation = m_localRotation;
 		rigidbody.isKinematic = true;
-		gameObject.SetActive(false);
+	}
+
+	void Update()
+	{
+		if (transform.parent != m_parent && !m_parent.gameObject.activeInHierarchy)
+		{
+			transform.parent = m_parent;
+			transform.localPosition = m_localPosition;
+			transform.localRotation = m_localRotation;
+			rigidbody.isKinematic = true;
+			m_hasHitTheGround = false;
+		}
 	}
 }

@@ -10,7 +10,7 @@ public class BikeTests
 		ChunkSensor sensor = s.bike.GetComponent<ChunkSensor>();
 		Biped rider = s.bike.GetComponentsInChildren<Biped>()[0];
 		UIController saveMe = s.bike.GetComponent<SaveMe>().m_saveMeUIController;
-		s.Drive(60f);
+		s.Drive(216f);
 		s.pp.OnStumbling();
 		s.cam.currentState = FollowerState.UsingNitro;
 		// Entering the second chunk calls the helicopter in.
@@ -51,7 +51,7 @@ public class BikeTests
 		Stage.Near(1.2f, s.bike.transform.position.z - s.pp.transform.position.z);
 		// The game music starts again: the opening track, then the looping one.
 		Assert.True(GameObject.Find(AudioLibrary.c_Bg_InitialBgMusic).audio.isPlaying);
-		s.Drive(60f);
+		s.Drive(216f);
 		EngineLoop.Run(0.5f);
 		Assert.True(GameObject.Find(AudioLibrary.c_Bg_Music_High).audio.isPlaying);
 		// The second run's first chunk exit loads a chunk ahead: the chunk the sensor last left
@@ -61,20 +61,29 @@ public class BikeTests
 	}
 
 	[Fact]
-	public void ATouchOnTheLeftHalfOfTheScreenSteersLeftNoFurtherThanTheOuterLane()
+	public void ATouchOnTheLeftHalfOfTheScreenSteersLeftNoFurtherThanTheOuterLaneAndTheBikeKeepsItsPlaceThroughBends()
 	{
-		Stage s = new Stage();
+		Stage s = new Stage(true, true);
+		Transform b = s.bike.transform;
+		// In touch mode the tilt does not steer.
 		PlayerPrefs.SetInt(Constants.kPreference_UseTouch, 1);
-		s.Drive(10f);
-		for (int i = 0; i < 60; i++)
+		s.Drive(36f);
+		Stage.Steer(10, 1, 15);
+		float x = b.position.x;
+		Stage.Steer(0, 1, 45);
+		Stage.Near(15f, b.position.z, 0.2f);
+		// Not steered, it keeps that place across the road through the S-bend.
+		while (b.position.z < 95) Stage.Steer(0, 1, 1);
+		Stage.Near(x, b.position.x, 0.05f);
+		// Held, it stops at the outer lane, through the join to the next chunk too.
+		float least = x;
+		while (b.position.z < 110)
 		{
-			// In touch mode the tilt does not steer.
-			Input.SetTouches(new Touch { position = new Vector2(10, 300) });
-			Input.SetAcceleration(Vector3.right);
-			EngineLoop.Frame(1f / 60f);
+			Stage.Steer(10, 1, 1);
+			least = Mathf.Min(least, b.position.x);
 		}
-		Assert.Equal(-4f, s.bike.transform.position.x, 3);
-		Stage.Near(15f, s.bike.transform.position.z, 0.2f);
+		Assert.Equal(-4f, least, 3);
+		Assert.Equal(-4f, b.position.x, 3);
 	}
 
 	[Fact]
@@ -93,11 +102,11 @@ public class BikeTests
 		Stage.Near(0.801f, a[1].volume, 0.001f);
 		Assert.Equal(1f, a[2].volume);
 		Assert.False(a[3].isPlaying);
-		// 28.6 puts the bike near the top of gear 10, pitch 1.75: the sound stops following speed.
-		s.Drive(28.6f);
+		// 103 km/h (28.6 m/s) puts the bike near the top of gear 10, pitch 1.75: the sound stops following speed.
+		s.Drive(103f);
 		EngineLoop.Run(1f);
 		Assert.Equal(BikeSoundController.GearSoundSystem.m_Fake, s.snd.m_CurrentGearSoundSystem);
-		s.Drive(15f);
+		s.Drive(54f);
 		EngineLoop.Run(0.5f);
 		Assert.Equal(BikeSoundController.GearSoundSystem.m_SpeedBased, s.snd.m_CurrentGearSoundSystem);
 		Assert.Equal(6, s.snd.m_gear);

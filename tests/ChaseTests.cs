@@ -50,28 +50,37 @@ class Stage
 		p.AddComponent<T>();
 		return p;
 	}
-	// A chunk 100 long: five lanes 2 apart with a waypoint every 10, its placement markers and,
-	// when asked, its enter and exit triggers.
-	static GameObject ChunkPrefab(bool triggers)
+	// A chunk 100 long: five lanes 2 apart with a waypoint every 10 along z, its placement markers
+	// and, when asked, its enter and exit triggers. A bent one is an S-bend: its lanes turn 20
+	// degrees right at z 30, back at 50, left at 60 and back at 80, and stay 2 apart across.
+	static readonly float[] s_bend = { 0, 0, 0, 20, 20, 0, -20, -20, 0, 0, 0 };
+	static GameObject ChunkPrefab(bool triggers, bool bent)
 	{
 		GameObject c = GameObject.CreatePrefab("Chunk");
 		CChunk ch = c.AddComponent<CChunk>();
 		ch.m_lanes = new GameObject[5];
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < 5; i++) ch.m_lanes[i] = Go("Lane" + i, c.transform);
+		float x = 0;
+		for (int p = 0; p <= 10; p++)
 		{
-			ch.m_lanes[i] = Go("Lane" + i, c.transform, (i - 2) * 2f);
-			for (int p = 0; p <= 10; p++) Go("P" + p, ch.m_lanes[i].transform, 0, 0, p * 10);
+			float a = bent ? s_bend[Mathf.Max(p - 1, 0)] : 0, b = bent ? s_bend[p] : 0;
+			Vector3 across = Quaternion.Euler(0, (a + b) / 2, 0) * Vector3.right * 2 / Mathf.Cos((b - a) / 2 * Mathf.Deg2Rad);
+			for (int i = 0; i < 5; i++) Go("P" + p, ch.m_lanes[i].transform, x + across.x * (i - 2), 0, p * 10 + across.z * (i - 2));
+			x += 10 * Mathf.Tan(b * Mathf.Deg2Rad);
 		}
 		ch.m_PlacementMarkers = new[] { Go("Start", c.transform), Go("End", c.transform, 0, 0, 100), Go("PostEnd", c.transform, 0, 0, 90) };
 		if (triggers)
 		{
-			Box(Go("Enter", c.transform, 0, 0, 1), 2, true, false).gameObject.tag = Tags.c_ChunkEnterTrigger;
-			Box(Go("Exit", c.transform, 0, 0, 99), 2, true, false).gameObject.tag = Tags.c_ChunkExitTrigger;
+			// Each across the road.
+			BoxCollider enter = Box(Go("Enter", c.transform, 0, 0, 1), 2, true, false), exit = Box(Go("Exit", c.transform, 0, 0, 99), 2, true, false);
+			enter.tag = Tags.c_ChunkEnterTrigger;
+			exit.tag = Tags.c_ChunkExitTrigger;
+			enter.size = exit.size = new Vector3(10, 2, 2);
 		}
 		return c;
 	}
 
-	public Stage(bool triggers = false)
+	public Stage(bool triggers = false, bool bent = false)
 	{
 		EngineLoop.Clear();
 		Random.seed = 5;
@@ -109,7 +118,7 @@ class Stage
 
 		GameObject t = Off("ChunkManager");
 		cm = t.AddComponent<CChunkManager>();
-		cm.m_chunkPrefabs = new[] { ChunkPrefab(triggers) };
+		cm.m_chunkPrefabs = new[] { ChunkPrefab(triggers, bent) };
 		cm.m_propSetPrefabs = new[] { Prefab<CPropSet>("Props") };
 		cm.m_trackElementSetPrefabs = new[] { Prefab<CTrackElementSet>("Elements") };
 		t.SetActive(true);
@@ -207,6 +216,16 @@ class Stage
 	}
 
 	public void Drive(float speed) { bc.m_currentSpeed = speed; }
+	// Frames of a touch at touchX (none at 0) and a tilt.
+	public static void Steer(float touchX, float tilt, int frames)
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			if (touchX > 0) Input.SetTouches(new Touch { position = new Vector2(touchX, 300) });
+			Input.SetAcceleration(tilt * Vector3.right);
+			EngineLoop.Frame(1f / 60f);
+		}
+	}
 
 	public static void Near(float expected, float actual, float tolerance = 0.02f)
 	{
@@ -296,32 +315,45 @@ public class ChaseTests
 	}
 
 	[Fact]
-	public void HelicopterDropsDownFollowsAttacksAndLeaves()
+	public void HelicopterDropsDownFollowsAttacksAndLeavesAheadOfTheBikeAndItsBombLiesOnTheRoad()
 	{
-		Stage s = new Stage();
-		GameObject bomb = s.heli.m_bomb;
-		Stage.Go("Road", null, 0, -0.5f).AddComponent<BoxCollider>().size = new Vector3(20, 1, 1000);
-		Stage.Box(bomb, 1, true, false);
-		EngineLoop.Run(0.5f);
+		Stage s = new Stage(true);
+		Transform bike = s.bike.transform, heli = s.heli.transform, bomb = s.heli.m_bomb.transform;
+		Stage.Go("Road", null, 0, -0.5f).AddComponent<BoxCollider>().size = new Vector3(20, 1, 4000);
+		Stage.Box(bomb.gameObject, 1, true, false).tag = Tags.c_bomb;
+		// At its top speed, in the left lane, the bike stays behind the helicopter all through the
+		// flight.
+		s.Drive(s.bc.m_maxSpeed);
+		Stage.Steer(0, -1, 30);
 		s.ha.TriggerHeli();
 		EngineLoop.Run(1.05f);
 		Assert.True(s.ha.IsLive());
-		Stage.Near(10f, s.heli.transform.position.z - s.bike.transform.position.z);
-		List<CHeli.eHeliStates> seen = Watch(() => s.heli.m_state, s.ha.IsLive);
+		float ahead = 100;
+		List<CHeli.eHeliStates> seen = Watch(() => { ahead = Mathf.Min(ahead, heli.position.z - bike.position.z); return s.heli.m_state; }, s.ha.IsLive);
 		Assert.Equal(new[] { CHeli.eHeliStates.HS_DROP_DOWN, CHeli.eHeliStates.HS_FOLLOW_BIKE, CHeli.eHeliStates.HS_ATTACK, CHeli.eHeliStates.HS_GO_UP }, seen);
+		Assert.InRange(ahead, 8f, 20f);
 		if (s.heli.m_attackType == CHeli.eAttackType.AT_ROCKET)
 			Assert.True(s.heli.m_explosion.activeSelf);
 
-		// Three bomb flights in a row: each drops a bomb from under the helicopter; landed on the
-		// road, it hangs there again, switched off until the next flight.
+		// Three bomb flights in a row: each bomb drops from under the helicopter onto the road in its
+		// lane, the middle one, ahead of the bike; when the flight is over it hangs there again. The
+		// bike passes the first two in the left lane, and rides into the third in the middle one.
 		for (int flight = 0; flight < 3; flight++)
 		{
+			if (flight == 2) Stage.Steer(0, 1, 30);
+			// It starts as the bike enters a chunk, as ChunkSensor calls it.
+			Watch(() => 0, () => bike.position.z % 100 > 10);
 			s.heli.gameObject.SetActive(true);
 			s.heli.Init(CHeli.eAttackType.AT_DROP_BOMB, s.ha);
-			Watch(() => 0, () => bomb.transform.parent != null);
-			Stage.Near(1f, Vector3.Distance(bomb.transform.position, s.heli.transform.position), 0.2f);
-			Watch(() => 0, () => bomb.activeSelf || s.ha.IsLive());
-			Assert.Same(s.heli.transform, bomb.transform.parent);
+			Stage.Near(1f, Vector3.Distance(bomb.position, heli.position), 0.2f);
+			Watch(() => 0, () => !bomb.GetComponent<Bomb>().m_hasHitTheGround);
+			Assert.InRange(bomb.position.y, 0f, 0.5f);
+			Stage.Near(0f, bomb.position.x, 0.5f);
+			Assert.True(bomb.position.z > bike.position.z + 2f);
+			Watch(() => 0, s.ha.IsLive);
+			EngineLoop.Frame(1f / 60f);
+			Assert.Same(heli, bomb.parent);
+			Assert.Equal(flight == 2, s.bike.GetComponent<TriggerCatcher>().IsPlayerCrashed());
 		}
 	}
 
@@ -381,7 +413,7 @@ public class ChaseTests
 		hp.m_rocketTarget.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
 		hp.m_delayToDrop = 1f;
 		EngineLoop.Run(0.2f);
-		s.Drive(20f);
+		s.Drive(72f);
 		GameObject go = ObjectPoolManager.CreatePooled(prefab);
 		Helicopter h = go.GetComponent<Helicopter>();
 		h.Init(null, CChunk.eLaneType.eLaneMiddle);

@@ -146,7 +146,7 @@ public class GameControllerTests
 
 		PlayerPrefs.SetInt(Constants.kPreference_UsingBike, 1);
 		foreach (GameObject root in roots) root.SetActive(true);
-		bike.m_currentSpeed = 30;
+		bike.m_currentSpeed = 108;
 		bike.m_acceleration = 0;
 	}
 
@@ -182,14 +182,14 @@ public class GameControllerTests
 		// The bike speeds up to its top speed, and a tilt to the right moves it right, no further
 		// than the outer lane.
 		BikeController bike = m_bike.GetComponent<BikeController>();
-		bike.m_maxSpeed = 40;
-		bike.m_acceleration = 10;
+		bike.m_maxSpeed = 144;
+		bike.m_acceleration = 36;
 		for (int i = 0; i < 60; i++)
 		{
 			Input.SetAcceleration(Vector3.right);
 			EngineLoop.Frame(1f / 60f);
 		}
-		Assert.Equal(40f, bike.m_currentSpeed, 3);
+		Assert.Equal(144f, bike.m_currentSpeed, 3);
 		Assert.Equal(40f, m_bike.rigidbody.velocity.z, 3);
 		Assert.Equal(4f, m_bike.transform.position.x, 3);
 	}

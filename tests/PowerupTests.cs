@@ -23,7 +23,7 @@ public class PowerupTests
 		GameObject car = Stage.Go("Obstacle", null, 0, 0, 30);
 		car.tag = Tags.c_aiCar;
 		Collider hull = Stage.Box(car, 2, false, false);
-		s.Drive(20f);
+		s.Drive(72f);
 		EngineLoop.Run(0.5f);
 		Stage.Near(2.8f, shield.transform.position.z - s.bike.transform.position.z);
 		EngineLoop.Run(0.6f);
@@ -83,7 +83,7 @@ public class PowerupTests
 		coin.tag = Tags.c_childCoin;
 		Stage.Box(coin, 1, true, false);
 		Movebytransfrom pull = coin.AddComponent<Movebytransfrom>();
-		s.Drive(10f);
+		s.Drive(36f);
 		EngineLoop.Run(1f);
 		Assert.Equal(new Vector3(3, 0, 30), coin.transform.position);
 		EngineLoop.Run(2f);
@@ -113,7 +113,7 @@ public class PowerupTests
 		GameObject fx = s.collect.gameObject;
 		GameObject nitro = Pickup(CPowerUp.ePowerUpType.ePowerUp_Nitro, 15);
 		Pickup(CPowerUp.ePowerUpType.ePowerUp_CoinMagnet, 25);
-		s.Drive(20f);
+		s.Drive(72f);
 		EngineLoop.Run(0.6f);
 		// The nitro pickup hides, the collect effect plays ahead of the bike, and its notice shows.
 		Assert.False(nitro.activeSelf);
