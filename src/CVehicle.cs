@@ -34,10 +34,15 @@ public class CVehicle : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Back where it stood, still, at its own speed; a vehicle hidden by a sonic wave comes back.
+	/// Back where it stood, still, at its own speed, without the body a sonic wave gave it; a
+	/// vehicle hidden by a sonic wave comes back.
 	/// </summary>
 	public void Reset()
 	{
+		if (rigidbody != null)
+		{
+			Destroy(rigidbody);
+		}
 		m_isMoving = false;
 		m_isUnderSonicEffect = false;
 		m_speed = m_initSpeed;
@@ -53,13 +58,16 @@ public class CVehicle : MonoBehaviour
 	{
 		m_chunk = inChunk;
 		m_chunksLeft = inNumChunks - 1;
-		// Its lane is the one whose point at its segment lies nearest.
+		// Its lane is the one whose segment (the nearest point on it) lies nearest; on a bend a
+		// neighbouring lane's start point can be nearer than its own. GetLanePoint gives a segment
+		// before the lane's last point, so segment + 1 exists.
 		int segment = inChunk.GetLanePoint(m_transform.position);
 		float nearest = float.MaxValue;
 		for (int i = 0; i <= 4; i++)
 		{
 			ArrayList points = inChunk.GetLanePoints((CChunk.eLaneType)i);
-			float distance = Vector3.Distance(((Transform)points[segment]).position, m_transform.position);
+			Vector3 from = ((Transform)points[segment]).position, along = ((Transform)points[segment + 1]).position - from;
+			float distance = Vector3.Distance(from + along * Mathf.Clamp01(Vector3.Dot(m_transform.position - from, along) / along.sqrMagnitude), m_transform.position);
 			if (distance < nearest)
 			{
 				nearest = distance;

@@ -62,7 +62,7 @@ public class PowerupTests
 		Assert.True(sonic.m_clearEffectIndicator.gameObject.activeSelf);
 		Assert.False(sonic.m_flameWave.gameObject.activeSelf);
 		// With the indicator shown the next hit launches the sweep down the middle lane.
-		Car(9);
+		GameObject launcher = Car(9);
 		GameObject ahead = Car(50);
 		EngineLoop.Run(0.1f);
 		Assert.True(clear.activeSelf);
@@ -72,6 +72,10 @@ public class PowerupTests
 		Assert.False(ahead.activeSelf);
 		Assert.False(clear.activeSelf);
 		Assert.Same(sonicGo.transform, clear.transform.parent);
+		// Reused, the car that launched the sweep loses the body the wave gave it.
+		launcher.GetComponent<CVehicle>().Reset();
+		EngineLoop.Run(0.02f);
+		Assert.Null(launcher.GetComponent<Rigidbody>());
 	}
 
 	[Fact]

@@ -50,12 +50,14 @@ public class TrackTests
 		return root;
 	}
 
-	// A track element set with a car heading along the track and an oncoming one facing back.
+	// A track element set with a car heading along the track, one on the middle lane 6 into a
+	// 30 degree bend and an oncoming one facing back.
 	static GameObject TrackElementSetPrefab()
 	{
 		GameObject root = GameObject.CreatePrefab("Traffic");
 		GameObject vehicles = Child(root, "Vehicles", Vector3.zero);
 		Child(vehicles, "Car", new Vector3(3f, 0f, 2f)).AddComponent<CVehicle>();
+		Child(vehicles, "Deep", new Vector3(3f, 0f, 10f + 3f * Mathf.Sqrt(3f))).AddComponent<CVehicle>();
 		GameObject oncoming = Child(vehicles, "Oncoming", new Vector3(-3f, 0f, 18f));
 		oncoming.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
 		oncoming.AddComponent<CVehicle>().m_isInOppDirection = true;
@@ -170,6 +172,7 @@ public class TrackTests
 		CChunk chunk = manager.GetChunkAtIndex(1);
 		Transform car = chunk.currentTrackElementSet.transform.Find("Vehicles/Car");
 		Transform oncoming = chunk.currentTrackElementSet.transform.Find("Vehicles/Oncoming");
+		Transform deep = chunk.currentTrackElementSet.transform.Find("Vehicles/Deep");
 		Vector3 carStart = car.position, oncomingStart = oncoming.position;
 
 		EngineLoop.Run(0.05f);
@@ -177,6 +180,9 @@ public class TrackTests
 		EngineLoop.Run(0.45f);
 		Assert.InRange(Vector3.Distance(carStart, car.position), 3f, 5f);
 		Assert.InRange(Vector3.Distance(oncomingStart, oncoming.position), 3f, 5f);
+		// The one deep in the bend keeps the middle lane, though the right lane's start is nearer.
+		Vector3 mid = ((Transform)chunk.GetLanePoints(CChunk.eLaneType.eLaneMiddle)[1]).position;
+		Assert.InRange(Vector3.Cross((LanePoint(chunk, 2, true) - mid).normalized, deep.position - mid).magnitude, 0f, 0.2f);
 
 		// A crash between them stops the car behind the bike; the oncoming one ahead drives on.
 		GameObject bike = new GameObject("Bike");
