@@ -184,11 +184,7 @@ public class GameControllerTests
 		BikeController bike = m_bike.GetComponent<BikeController>();
 		bike.m_maxSpeed = 144;
 		bike.m_acceleration = 36;
-		for (int i = 0; i < 60; i++)
-		{
-			Input.SetAcceleration(Vector3.right);
-			EngineLoop.Frame(1f / 60f);
-		}
+		Stage.Steer(0, 1, 60);
 		Assert.Equal(144f, bike.m_currentSpeed, 3);
 		Assert.Equal(40f, m_bike.rigidbody.velocity.z, 3);
 		Assert.Equal(4f, m_bike.transform.position.x, 3);
