@@ -23,6 +23,9 @@ public class AudioManager : MonoBehaviour
 	private AudioSourceComponent m_initialGameMusicSource;
 	private AudioSourceComponent m_gameSceneMusicHigh;
 	private AudioSourceComponent m_resultSceneMusic;
+	// The fade curves as first given: each volume scales these, not the curves it scaled before.
+	private AnimationCurve m_givenFadeInCurve;
+	private AnimationCurve m_givenFadeOutCurve;
 	public float MusicVolume
 	{
 		get
@@ -191,7 +194,8 @@ public class AudioManager : MonoBehaviour
 
 	public void SetFadeInCurve(float musicVoume)
 	{
-		AnimationCurve curve = SharedInstance.m_Settings.m_MusicFadeInCurve;
+		if (m_givenFadeInCurve == null) m_givenFadeInCurve = SharedInstance.m_Settings.m_MusicFadeInCurve;
+		AnimationCurve curve = m_givenFadeInCurve;
 		Keyframe[] keys = new Keyframe[curve.length];
 		keys[0] = curve[0];
 		keys[1] = curve[curve.length - 1];
@@ -205,7 +209,8 @@ public class AudioManager : MonoBehaviour
 
 	public void SetFadeOutCurve(float musicVoume)
 	{
-		AnimationCurve curve = SharedInstance.m_Settings.m_MusicFadeOutCurve;
+		if (m_givenFadeOutCurve == null) m_givenFadeOutCurve = SharedInstance.m_Settings.m_MusicFadeOutCurve;
+		AnimationCurve curve = m_givenFadeOutCurve;
 		Keyframe[] keys = new Keyframe[curve.length];
 		keys[0] = curve[0];
 		// The fade-out starts from the music volume instead of the end value.

@@ -50,7 +50,7 @@ public class BikeSoundController : MonoBehaviour {
 		// The localPosition set below overrides this, leaving the sound 5 units behind along the
 		// bike's forward axis.
 		m_BikeSoundObject.transform.position = gameObject.transform.position + gameObject.transform.forward * 3f;
-		m_BikeSoundObject.transform.localPosition = gameObject.transform.forward * -5f;
+		m_BikeSoundObject.transform.localPosition = Vector3.forward * -5f;
 		
 		m_DAudio = m_BikeSoundObject.AddComponent("AudioSource") as AudioSource;
 		m_DAudio.loop = true;
@@ -274,10 +274,10 @@ public class BikeSoundController : MonoBehaviour {
     IEnumerator TakeBikeSoundToForeGroundSlowly()
     {
         Vector3 _carSoundLocalPos = m_BikeSoundObject.transform.localPosition;
-        // Eases toward -2.1 rather than -2 so z actually passes -2 and the loop ends.
-        while (_carSoundLocalPos.z > -2)
+        // Eases forward from -5 toward -1.9 rather than -2 so z actually passes -2 and the loop ends.
+        while (_carSoundLocalPos.z < -2)
         {
-            _carSoundLocalPos.z = Mathf.Lerp(_carSoundLocalPos.z, -2.1f, Time.deltaTime * 3f);
+            _carSoundLocalPos.z = Mathf.Lerp(_carSoundLocalPos.z, -1.9f, Time.deltaTime * 3f);
             m_BikeSoundObject.transform.localPosition = _carSoundLocalPos;
         
             yield return null;

@@ -379,9 +379,8 @@ public class CHeli : MonoBehaviour
         m_rocketTarget.transform.parent = this.transform;
         m_rocket.transform.parent = this.transform;
         m_transform.localRotation = Quaternion.identity;
-        // This moves the helicopter to the world origin, and it is still in the go-up state when
-        // this runs.
-        m_transform.position = Vector3.zero;
+        // The target goes back to the helicopter's centre; the helicopter stays where it is.
+        m_rocketTarget.transform.localPosition = Vector3.zero;
         m_rocket.transform.localPosition = new Vector3(0, 0.5f, 0);
         m_rocketTarget.transform.parent = this.transform;
         RequestState(eHeliStates.HS_GO_UP);

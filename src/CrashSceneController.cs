@@ -165,7 +165,7 @@ public class CrashSceneController : MonoBehaviour {
 		float leftDistance = DistanceFromWall(-Vector3.right) ;
 		float rightDistance = DistanceFromWall(Vector3.right);
 
-		// A miss returns 0, so a side with no wall within 100 units counts as nearer.
+		// A miss returns 100, so a side with no wall within 100 units counts as farther.
 		if (leftDistance < rightDistance)
 		{	
 			// m_Jai:stays with player; m_Ali moves towards the crash position 
@@ -228,7 +228,8 @@ public class CrashSceneController : MonoBehaviour {
 			direction = -m_crashPositionGaObj.transform.right;
 		}
 
-		float distance = 0.0f;
+		// A miss counts as the full 100 units of open road.
+		float distance = 100.0f;
 
 		int layer = 1 << 13;					// Road Layer.
 

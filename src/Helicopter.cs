@@ -306,7 +306,7 @@ public class Helicopter : MonoBehaviour
 
 		// Above attack height, or while leaving by the tunnel, it aims for lane height plus the
 		// offset. Otherwise it holds its current height, so it never sinks below attack height.
-		if (m_transform.position.y > m_minDistFromGrndToAttack || m_copterState == e_CopterState.eCopterState_TunnelEnter)
+		if (m_transform.position.y > m_minDistFromGrndToAttack || m_copterState == e_CopterState.eCopterState_TunnelEnter || m_copterState == e_CopterState.eCopterState_Exit)
 		{
 			m_destination.y                             = nextNavpoint.position.y + m_yOffsetToLanepoint;
 			direction.y                                 = direction.y + m_yOffsetToLanepoint;
@@ -404,7 +404,7 @@ public class Helicopter : MonoBehaviour
 				}
 			}
 		}
-		else if (m_copterState == e_CopterState.eCopterState_TunnelEnter)
+		else if (m_copterState == e_CopterState.eCopterState_TunnelEnter || m_copterState == e_CopterState.eCopterState_Exit)
 		{
 			m_yOffsetToLanepoint += Time.fixedDeltaTime * 5;
 		}
@@ -505,6 +505,8 @@ public class Helicopter : MonoBehaviour
 	//====================================================================================
 	void DestroyCopter()
 	{
+		// Any other pending exit or removal is dropped, so the copter goes back to the pool once.
+		CancelInvoke();
 		m_audioSource.Stop();
 		Reset();
 		ObjectPoolManager.DestroyPooled(gameObject);
@@ -515,6 +517,7 @@ public class Helicopter : MonoBehaviour
 		if (m_copterState != e_CopterState.eCopterState_TunnelEnter)
 		{
 			m_copterState								= e_CopterState.eCopterState_TunnelEnter;
+			CancelInvoke("ExitCopter");
 			Invoke("DestroyCopter", delay);
 		}
 	}

@@ -9,7 +9,7 @@ public class ObjectiveNotification : MonoBehaviour
 	public void ShowObjectiveNotification(string notificationText)
 	{
 		m_objectiveText.text = notificationText;
-		animation.Play("ObjectiveNotification");
+		m_Animation.Play("ObjectiveNotification");
 	}
 
 	public void StopNotificationAnim()

@@ -168,7 +168,7 @@ public class PolicePatrol : MonoBehaviour
     //------------------------------------------------------------------------------------------------------
     void CheckAboveGroundOffset()
     {
-        int mask = 1 << m_maskLayer.value;
+        int mask = m_maskLayer.value;
         RaycastHit hit;
 
         // If the ray hits nothing, m_aboveGroundBy keeps its previous value.
@@ -234,7 +234,7 @@ public class PolicePatrol : MonoBehaviour
             {
                 Transform child = m_patrolVehicles[i];
                 float speedToReach = Random.Range(m_minRandomPatrolSpeed, m_maxRandomPatrolSpeed);
-                float targetOffset = Random.Range(m_maxRandomPatrolOffsetBy, m_maxRandomPatrolOffsetBy);
+                float targetOffset = Random.Range(m_minRandomPatrolOffsetBy, m_maxRandomPatrolOffsetBy);
 
                 float horizontalOffset = Random.Range(-m_RandomPatrolHorizontalOffset, m_RandomPatrolHorizontalOffset);
 

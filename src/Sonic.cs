@@ -79,14 +79,14 @@ public class Sonic : MonoBehaviour
             // up to 36 units.
             RaycastHit leftplayerNearestPoint, rightplayerNearestPoint;
             Vector3 sourcePoint = new Vector3(m_bikeTransform.position.x, m_bikeTransform.position.y + 3, m_bikeTransform.position.z);
-            float distance = 0f;
-            // A ray that hits nothing leaves its distance at 0, so an open side counts as more
-            // room only when the other side hits.
+            // A ray that hits nothing leaves its distance at the full 36, so an open side counts
+            // as the most room.
+            float distance = 36f;
             if (Physics.Raycast(sourcePoint, -m_bikeTransform.right, out leftplayerNearestPoint, 36f))
             {
                 distance = Vector3.Distance(sourcePoint, leftplayerNearestPoint.point);
             }
-            float oriDist = 0f;
+            float oriDist = 36f;
             if (Physics.Raycast(sourcePoint, m_bikeTransform.right, out rightplayerNearestPoint, 36f))
             {
                 oriDist = Vector3.Distance(sourcePoint, rightplayerNearestPoint.point);

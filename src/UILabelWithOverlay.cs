@@ -72,16 +72,18 @@ public class UILabelWithOverlay : UILabel
         Bounds parentLabelBounds = meshRendererRef.bounds;
         Vector3 useOffsetPosition;
         useOffsetPosition = Vector3.zero;
-        // For MiddleRight the overlay sits at the offset from the pivot. Otherwise it is shifted
-        // by half the text width. Example: text 2 units wide gives extents.x of 1; with an offset
-        // x of 0.3 the result is 1.3.
-        if (this.m_anchorPoint == TextAnchor.MiddleRight)
+        // Right anchors (column 2 of the anchor grid) end the text at the pivot, so the overlay sits
+        // at the offset from it. Left anchors start the text there, so it is shifted by the whole
+        // width, and centred ones by half. Example: text 2 units wide with an offset x of 0.3 gives
+        // 0.3, 2.3 and 1.3.
+        int anchorColumn = (int)this.m_anchorPoint % 3;
+        if (anchorColumn == 2)
         {
             useOffsetPosition.x += m_overlayOffsetFromCenter.x;
         }
         else
         {
-            useOffsetPosition.x += parentLabelBounds.extents.x + m_overlayOffsetFromCenter.x;
+            useOffsetPosition.x += parentLabelBounds.extents.x * (anchorColumn == 0 ? 2 : 1) + m_overlayOffsetFromCenter.x;
         }
 
         useOffsetPosition.y = m_overlayOffsetFromCenter.y;

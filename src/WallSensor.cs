@@ -3,13 +3,15 @@ using UnityEngine;
 public class WallSensor : MonoBehaviour
 {
 	public BikeController bc;
+	int m_wallsTouched;
 
 	void OnTriggerEnter(Collider other)
 	{
-		// Exit clears the flag on any wall, so touching two walls that overlap reads as clear once
-		// either is left.
+		// Walls are counted, so touching two walls that overlap reads as clear only once both are
+		// left.
 		if ("Wall" == other.gameObject.tag)
 		{
+			m_wallsTouched++;
 			bc.m_isBikeCollidingWithWall = true;
 		}
 	}
@@ -18,7 +20,7 @@ public class WallSensor : MonoBehaviour
 	{
 		if ("Wall" == other.gameObject.tag)
 		{
-			bc.m_isBikeCollidingWithWall = false;
+			bc.m_isBikeCollidingWithWall = --m_wallsTouched > 0;
 		}
 	}
 }

@@ -81,18 +81,23 @@ public class XmlParser : MonoBehaviour
 		StreamReader reader = new StreamReader(path);
 		string fileContents = string.Empty;
 
-		if(needsEncryption)
+		try
 		{
-			string encryptedText = reader.ReadToEnd();
+			if(needsEncryption)
+			{
+				string encryptedText = reader.ReadToEnd();
 
-			fileContents = D3Encoding.SharedInstance().Decrypt(encryptedText);
+				fileContents = D3Encoding.SharedInstance().Decrypt(encryptedText);
+			}
+			else
+			{
+				fileContents = reader.ReadToEnd();
+			}
 		}
-		else
+		finally
 		{
-			fileContents = reader.ReadToEnd();
+			reader.Close();
 		}
-
-		reader.Close();
 
 		outputHash = getDictionaryFromString(fileContents);
 
@@ -160,7 +165,8 @@ public class XmlParser : MonoBehaviour
 		}
 		else if(type == typeof( float ) || type == typeof( double ) || type == typeof( decimal ) || type == typeof( short ) || type == typeof( int ) || type == typeof( long ))
 		{
-			returnString = input.ToString();
+			// Written and read in the invariant culture, so a decimal comma never splits an entry.
+			returnString = Convert.ToString(input, System.Globalization.CultureInfo.InvariantCulture);
 		}
 		else if(type == typeof(bool))
 		{
@@ -276,7 +282,7 @@ public class XmlParser : MonoBehaviour
 		{
 			return tempInt;
 		}
-		else if(false != float.TryParse(valu, out tempFloat))
+		else if(false != float.TryParse(valu, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out tempFloat))
 		{
 			return tempFloat;
 		}

@@ -118,5 +118,9 @@ public class BikeTests
 		Stage.Box(Stage.Go("Wall", null, 0.8f, 0, s.bike.transform.position.z + 1f), 1, false, false).tag = Tags.wall;
 		EngineLoop.Run(0.1f);
 		Assert.True(a[3].isPlaying);
+		// Brought to the foreground, the sound eases from 5 behind the bike to 2 behind.
+		s.snd.TakeBikeSoundToForeGround();
+		EngineLoop.Run(3f);
+		Assert.InRange(a[0].transform.localPosition.z, -2f, -1.9f);
 	}
 }

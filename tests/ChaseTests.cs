@@ -108,7 +108,7 @@ class Stage
 		GameObject n = Go("Notice", inGame.transform);
 		igc.m_notification = n.AddComponent<ObjectiveNotification>();
 		igc.m_notification.m_objectiveText = n.AddComponent<TextMesh>();
-		n.AddComponent<Animation>().AddClip(new AnimationClip("ObjectiveNotification", 1f), "ObjectiveNotification");
+		(igc.m_notification.m_Animation = n.AddComponent<Animation>()).AddClip(new AnimationClip("ObjectiveNotification", 1f), "ObjectiveNotification");
 		ucp.m_ingameScreenUIController = igc;
 		// The in-game power-ups, switched off.
 		ucp.m_shield = Off("Shield");
@@ -277,8 +277,13 @@ public class ChaseTests
 	{
 		Stage s = new Stage();
 		Transform p = s.pp.transform, b = s.bike.transform;
+		// The front wheel is just off the road, 0.7 below; the ray down finds it past the layer the
+		// mask names.
+		Stage.Box(Stage.Go("Road", null, 0, -1.2f), 1, false, false).size = new Vector3(20, 1, 4000);
+		s.pp.m_maskLayer = 1 << 8;
 		EngineLoop.Run(1f);
 		Stage.Near(1.2f, b.position.z - p.position.z);
+		Stage.Near(-0.7f, p.position.y);
 		s.pp.OnStumbling();
 		EngineLoop.Run(1.9f);
 		Stage.Near(1f, b.position.z - p.position.z);
@@ -371,6 +376,10 @@ public class ChaseTests
 		Assert.True(s.bike.GetComponent<TriggerCatcher>().IsPlayerCrashed());
 		Assert.True(s.bike.GetComponent<SaveMe>().m_saveMeUIController.gameObject.activeSelf);
 		Assert.True(Time.timeScale < 0.8f);
+		// Two seconds after the blast the target is taken back; the helicopter stays where it is.
+		Vector3 at = s.heli.transform.position;
+		EngineLoop.Run(12f);
+		Stage.Near(at.z, s.heli.transform.position.z, 1f);
 	}
 
 	[Theory]
@@ -400,7 +409,7 @@ public class ChaseTests
 	[Fact]
 	public void PooledHelicopterChasesAttacksAndGoesBackToThePool()
 	{
-		Stage s = new Stage();
+		Stage s = new Stage(true);
 		GameObject prefab = GameObject.CreatePrefab("Copter");
 		prefab.AddComponent<AudioSource>();
 		Helicopter hp = prefab.AddComponent<Helicopter>();
@@ -432,5 +441,18 @@ public class ChaseTests
 		Assert.Null(h.m_rocket.GetComponent<TrailRenderer>());
 		Assert.Same(go, ObjectPoolManager.CreatePooled(prefab));
 		Assert.True(go.activeSelf);
+		// A tunnel while it waits to leave, or as it leaves: it climbs into it and goes back to the
+		// pool once, so when it is taken again nothing left over sends it back.
+		foreach (Helicopter.e_CopterState leaving in new[] { Helicopter.e_CopterState.eCopterState_StayBeforeExit, Helicopter.e_CopterState.eCopterState_Exit })
+		{
+			h.Init(null, CChunk.eLaneType.eLaneMiddle);
+			Watch(() => 0, () => h.m_copterState != leaving);
+			s.bc.m_isInTunnel = true;
+			Assert.Equal(new[] { leaving, Helicopter.e_CopterState.eCopterState_TunnelEnter }, Watch(() => h.m_copterState, () => go.activeSelf));
+			s.bc.m_isInTunnel = false;
+			Assert.Same(go, ObjectPoolManager.CreatePooled(prefab));
+			EngineLoop.Run(3f);
+			Assert.True(go.activeSelf);
+		}
 	}
 }

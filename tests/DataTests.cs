@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -70,6 +71,12 @@ public class DataTests
 			{ "stats", new Dictionary<string, object> { { "runs", 7 }, { "costume", new Dictionary<string, object> { { "name", "Racer" } } } } },
 		};
 		string path = Path.Combine(Path.GetTempPath(), "DataTests_" + Guid.NewGuid().ToString("N") + ".txt");
+		// On a device that writes decimals with a comma.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
 		try
 		{
 			XmlParser.SharedInstance().writeToDisk(path, saved, encoded);
@@ -82,6 +89,7 @@ public class DataTests
 		finally
 		{
 			File.Delete(path);
+			CultureInfo.CurrentCulture = culture;
 		}
 	}
 }

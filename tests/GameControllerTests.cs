@@ -37,7 +37,7 @@ public class GameControllerTests
 		GameObject notice = Go("Notice", inGame.transform);
 		inGameScreen.m_notification = notice.AddComponent<ObjectiveNotification>();
 		inGameScreen.m_notification.m_objectiveText = notice.AddComponent<TextMesh>();
-		notice.AddComponent<Animation>();
+		inGameScreen.m_notification.m_Animation = notice.AddComponent<Animation>();
 		m_processor.m_ingameScreenUIController = inGameScreen;
 		m_saveMeScreen = Go("SaveMeScreen", ui.transform);
 		m_saveMeScreen.AddComponent<UIController>();

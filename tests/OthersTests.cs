@@ -60,7 +60,9 @@ public class OthersTests
 	{
 		EngineLoop.Clear();
 		GameObject go = new GameObject("ObjectiveNotification");
-		Animation anim = go.AddComponent<Animation>();
+		// The clip plays on the animation the field names, here on a child.
+		Animation anim = new GameObject("Banner").AddComponent<Animation>();
+		anim.transform.parent = go.transform;
 		anim.AddClip(new AnimationClip("ObjectiveNotification", 3f), "ObjectiveNotification");
 		ObjectiveNotification note = go.AddComponent<ObjectiveNotification>();
 		note.m_objectiveText = new GameObject("text").AddComponent<TextMesh>();

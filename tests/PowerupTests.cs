@@ -48,11 +48,13 @@ public class PowerupTests
 		clear.AddComponent<SonicClear>().m_clearWaypointCount = 20;
 		sonic.m_clearObject = clear;
 		sonicGo.SetActive(true);
-		// The wave rides 4 ahead of the bike; the first car stands in it.
+		// The wave rides 4 ahead of the bike; the first car stands in it, and is knocked away from
+		// the wall on the left toward the open right.
+		Stage.Box(Stage.Go("Wall", null, -10, 3, 5), 1, false, false).size = new Vector3(1, 4, 200);
 		GameObject first = Car(9);
 		EngineLoop.Run(0.1f);
 		Vector3 v = first.rigidbody.velocity;
-		Assert.True(v.x < 0 && v.y > 5 && v.z > 40);
+		Assert.True(v.x > 0 && v.y > 5 && v.z > 40);
 		EngineLoop.Run(1f);
 		Assert.False(first.activeSelf);
 		Assert.Null(first.GetComponent<Rigidbody>());

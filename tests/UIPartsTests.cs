@@ -59,6 +59,8 @@ public class UIPartsTests
 	[Theory]
 	[InlineData(TextAnchor.MiddleCenter, 2.8f)]
 	[InlineData(TextAnchor.MiddleRight, 0.3f)]
+	[InlineData(TextAnchor.UpperRight, 0.3f)]
+	[InlineData(TextAnchor.UpperLeft, 5.3f)]
 	public void UILabelWithOverlay_OverlayFollowsTheText(TextAnchor anchor, float overlayX)
 	{
 		EngineLoop.Clear();

@@ -1,7 +1,7 @@
 // Stand-in for the engine's TextMesh (with its TextAnchor and TextAlignment): keeps the text settings.
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, MiddleCenter = 4, MiddleRight }
+	public enum TextAnchor { UpperLeft, UpperRight = 2, MiddleCenter = 4, MiddleRight }
 
 	public enum TextAlignment { Left }
 
