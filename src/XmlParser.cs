@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.IO;
 using System.Text;
@@ -166,7 +167,7 @@ public class XmlParser : MonoBehaviour
 		else if(type == typeof( float ) || type == typeof( double ) || type == typeof( decimal ) || type == typeof( short ) || type == typeof( int ) || type == typeof( long ))
 		{
 			// Written and read in the invariant culture, so a decimal comma never splits an entry.
-			returnString = Convert.ToString(input, System.Globalization.CultureInfo.InvariantCulture);
+			returnString = Convert.ToString(input, CultureInfo.InvariantCulture);
 		}
 		else if(type == typeof(bool))
 		{
@@ -282,7 +283,7 @@ public class XmlParser : MonoBehaviour
 		{
 			return tempInt;
 		}
-		else if(false != float.TryParse(valu, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out tempFloat))
+		else if(false != float.TryParse(valu, NumberStyles.Float, CultureInfo.InvariantCulture, out tempFloat))
 		{
 			return tempFloat;
 		}
