@@ -194,30 +194,28 @@ public class CChunk : MonoBehaviour
 
 	public Vector3 GetNextPlacement()
 	{
-		CChunk cChunk = this;
-		Vector3 zero = Vector3.zero;
-		if (cChunk != null)
+		Vector3 nextPlacement = Vector3.zero;
+		if (this != null)
 		{
-			GameObject placementMarker = cChunk.GetPlacementMarker(ePlacementMarkerType.ePlacementMarkerEnd);
-			zero = placementMarker.transform.position;
+			GameObject endMarker = GetPlacementMarker(ePlacementMarkerType.ePlacementMarkerEnd);
+			nextPlacement = endMarker.transform.position;
 		}
-		return zero;
+		return nextPlacement;
 	}
 
 	public Quaternion GetNextRotation()
 	{
-		CChunk cChunk = this;
-		Quaternion identity = Quaternion.identity;
-		if (cChunk != null)
+		Quaternion nextRotation = Quaternion.identity;
+		if (this != null)
 		{
-			GameObject placementMarker = cChunk.GetPlacementMarker(ePlacementMarkerType.ePlacementMarkerEnd);
-			GameObject placementMarker2 = cChunk.GetPlacementMarker(ePlacementMarkerType.ePlacementMarkerPostEnd);
+			GameObject endMarker = GetPlacementMarker(ePlacementMarkerType.ePlacementMarkerEnd);
+			GameObject postEndMarker = GetPlacementMarker(ePlacementMarkerType.ePlacementMarkerPostEnd);
 			// Direction from the post-end marker to the end marker gives the facing for the next
 			// chunk placed at the end marker.
-			Vector3 forward = placementMarker.transform.position - placementMarker2.transform.position;
-			identity = Quaternion.LookRotation(forward);
+			Vector3 forward = endMarker.transform.position - postEndMarker.transform.position;
+			nextRotation = Quaternion.LookRotation(forward);
 		}
-		return identity;
+		return nextRotation;
 	}
 
 	public void SetAtfer(CChunk inPrevChunk, CPropSet inPropSet)
@@ -233,7 +231,7 @@ public class CChunk : MonoBehaviour
 			// and GetDistanceToPoint rely on it.
 			m_distanceTillThisChunk = inPrevChunk.distanceTillThisChunk + inPrevChunk.chunkDistance;
 		}
-		if ((bool)inPropSet)
+		if (inPropSet)
 		{
 			inPropSet.transform.parent = m_transform;
 			inPropSet.transform.position = m_transform.position;
@@ -273,15 +271,13 @@ public class CChunk : MonoBehaviour
 
 	public Transform GetPowerupMarker()
 	{
-		Transform transform = null;
-		// Requires index 3 (ePlacementMarkerPowerUp) to exist in m_PlacementMarkers; chunks with a
+		// Requires index ePlacementMarkerPowerUp to exist in m_PlacementMarkers; chunks with a
 		// tunnel never get a power-up marker.
-		if (m_PlacementMarkers.Length - 1 >= 3)
+		if (m_PlacementMarkers.Length - 1 >= (int)ePlacementMarkerType.ePlacementMarkerPowerUp)
 		{
 			if (!m_hasTunnel && GetPlacementMarker(ePlacementMarkerType.ePlacementMarkerPowerUp) != null)
 			{
-				transform = GetPlacementMarker(ePlacementMarkerType.ePlacementMarkerPowerUp).transform;
-				return transform;
+				return GetPlacementMarker(ePlacementMarkerType.ePlacementMarkerPowerUp).transform;
 			}
 			return null;
 		}
@@ -311,7 +307,7 @@ public class CChunk : MonoBehaviour
 
 	public void ActivateChunkElements()
 	{
-		if ((bool)m_currentTrackElementSet)
+		if (m_currentTrackElementSet)
 		{
 			m_currentTrackElementSet.ActivateVehicles();
 		}
@@ -320,7 +316,7 @@ public class CChunk : MonoBehaviour
 	public void Reset()
 	{
 		InitSponsors();
-		if ((bool)m_currentPropSet)
+		if (m_currentPropSet)
 		{
 			// The prop set is detached rather than destroyed, so whoever supplied it keeps
 			// ownership.
@@ -344,36 +340,36 @@ public class CChunk : MonoBehaviour
 	private void ConstructLanePoints()
 	{
 		m_lanePointsDict = new Hashtable();
-		// Fills exactly five lanes, keys 0..4 matching eLaneType; m_lanes needs at least five
-		// entries. Child order of each lane object sets waypoint order.
-		for (int i = 0; i <= 4; i++)
+		// Fills exactly five lanes, keys eLaneLeftMost (0) to eLaneRightMost (4) matching eLaneType;
+		// m_lanes needs at least five entries. Child order of each lane object sets waypoint order.
+		for (int i = 0; i <= (int)eLaneType.eLaneRightMost; i++)
 		{
-			ArrayList arrayList = new ArrayList();
-			Transform[] componentsInChildren = m_lanes[i].transform.GetComponentsInChildren<Transform>(true);
-			foreach (Transform transform in componentsInChildren)
+			ArrayList lanePoints = new ArrayList();
+			Transform[] laneTransforms = m_lanes[i].transform.GetComponentsInChildren<Transform>(true);
+			foreach (Transform laneTransform in laneTransforms)
 			{
 				// GetComponentsInChildren includes the lane root itself, which is not a waypoint.
-				if (m_lanes[i].transform != transform)
+				if (m_lanes[i].transform != laneTransform)
 				{
-					arrayList.Add(transform);
+					lanePoints.Add(laneTransform);
 				}
 			}
-			m_lanePointsDict.Add(i, arrayList);
+			m_lanePointsDict.Add(i, lanePoints);
 		}
 		m_lanePlanes = new List<Plane>();
 	}
 
 	private void CalculateChunkDistance()
 	{
-		// Chunk length is the middle lane's polyline length (key 2 = eLaneMiddle).
-		ArrayList arrayList = (ArrayList)m_lanePointsDict[2];
+		// Chunk length is the middle lane's polyline length.
+		ArrayList lanePoints = GetLanePoints(eLaneType.eLaneMiddle);
 		m_chunkDistance = 0f;
-		for (int i = 1; i < arrayList.Count; i++)
+		for (int i = 1; i < lanePoints.Count; i++)
 		{
-			Vector3 position = ((Transform)arrayList[i - 1]).position;
-			Vector3 position2 = ((Transform)arrayList[i]).position;
-			float num = Vector3.Distance(position2, position);
-			m_chunkDistance += num;
+			Vector3 segmentStart = ((Transform)lanePoints[i - 1]).position;
+			Vector3 segmentEnd = ((Transform)lanePoints[i]).position;
+			float segmentLength = Vector3.Distance(segmentEnd, segmentStart);
+			m_chunkDistance += segmentLength;
 		}
 	}
 
@@ -396,17 +392,15 @@ public class CChunk : MonoBehaviour
 		{
 			return 0;
 		}
-		int num = 0;
-		for (num = 0; num < m_lanePlanes.Count - 1; num++)
+		for (int segment = 0; segment < m_lanePlanes.Count - 1; segment++)
 		{
 			// Returns the segment index whose two bounding planes the position lies between, i.e.
-			// GetSide differs for plane num and num+1. With 0 or 1 planes it returns 0; when no
-			// pair brackets the position it returns -1.
-			if ((!m_lanePlanes[num].GetSide(pos) || m_lanePlanes[num + 1].GetSide(pos)) && (m_lanePlanes[num].GetSide(pos) || !m_lanePlanes[num + 1].GetSide(pos)))
+			// GetSide differs for plane segment and segment+1. With 0 or 1 planes it returns 0; when
+			// no pair brackets the position it returns -1.
+			if (m_lanePlanes[segment].GetSide(pos) != m_lanePlanes[segment + 1].GetSide(pos))
 			{
-				continue;
+				return segment;
 			}
-			return num;
 		}
 		return -1;
 	}
@@ -414,59 +408,57 @@ public class CChunk : MonoBehaviour
 	public void ConstructLanePlanes()
 	{
 		m_lanePlanes.Clear();
-		ArrayList arrayList = (ArrayList)m_lanePointsDict[2];
+		ArrayList lanePoints = GetLanePoints(eLaneType.eLaneMiddle);
 		int i;
-		for (i = 0; i < arrayList.Count - 1; i++)
+		for (i = 0; i < lanePoints.Count - 1; i++)
 		{
-			Vector3 position = ((Transform)arrayList[i]).position;
-			Vector3 position2 = ((Transform)arrayList[i + 1]).position;
+			Vector3 point = ((Transform)lanePoints[i]).position;
+			Vector3 nextPoint = ((Transform)lanePoints[i + 1]).position;
 			// Each plane is vertical, passes through waypoint i, and has its normal along the
 			// segment from i to i+1. So GetSide tells whether a position lies past that waypoint
 			// in the travel direction.
-			m_lanePlanes.Add(new Plane(position, position + Vector3.up, Vector3.Cross(Vector3.up, position2 - position) + position));
+			m_lanePlanes.Add(new Plane(point, point + Vector3.up, Vector3.Cross(Vector3.up, nextPoint - point) + point));
 		}
 		// After the loop i is the last index, so the final plane sits on the last waypoint and
 		// reuses the last segment's direction. This needs at least two middle-lane waypoints, or
 		// index i - 1 is out of range.
-		Vector3 position3 = ((Transform)arrayList[i]).position;
-		Vector3 position4 = ((Transform)arrayList[i - 1]).position;
-		m_lanePlanes.Add(new Plane(position3, position3 + Vector3.up, Vector3.Cross(Vector3.up, position3 - position4) + position3));
+		Vector3 lastPoint = ((Transform)lanePoints[i]).position;
+		Vector3 prevPoint = ((Transform)lanePoints[i - 1]).position;
+		m_lanePlanes.Add(new Plane(lastPoint, lastPoint + Vector3.up, Vector3.Cross(Vector3.up, lastPoint - prevPoint) + lastPoint));
 	}
 
 	public Vector3 GetPointAtDistance(float inDistance, eLaneType inLaneType = eLaneType.eLaneMiddle)
 	{
-		CChunk cChunk = this;
-		float num = inDistance;
-		float num2 = distanceTillThisChunk + chunkDistance;
-		while (cChunk != null)
+		CChunk chunk = this;
+		float chunkEndDistance = distanceTillThisChunk + chunkDistance;
+		while (chunk != null)
 		{
-			if (num >= num2)
+			if (inDistance >= chunkEndDistance)
 			{
-				cChunk = cChunk.nextChunk;
-				if (cChunk != null)
+				chunk = chunk.nextChunk;
+				if (chunk != null)
 				{
-					num2 += cChunk.chunkDistance;
+					chunkEndDistance += chunk.chunkDistance;
 				}
 				continue;
 			}
-			ArrayList lanePoints = cChunk.GetLanePoints(inLaneType);
-			float num3 = cChunk.distanceTillThisChunk;
+			ArrayList lanePoints = chunk.GetLanePoints(inLaneType);
+			float segmentStartDistance = chunk.distanceTillThisChunk;
 			for (int i = 1; i < lanePoints.Count; i++)
 			{
-				Vector3 position = ((Transform)lanePoints[i - 1]).position;
-				Vector3 position2 = ((Transform)lanePoints[i]).position;
-				float num4 = Vector3.Distance(position2, position);
-				if (num >= num3 && num < num3 + num4)
+				Vector3 segmentStart = ((Transform)lanePoints[i - 1]).position;
+				Vector3 segmentEnd = ((Transform)lanePoints[i]).position;
+				float segmentLength = Vector3.Distance(segmentEnd, segmentStart);
+				if (inDistance >= segmentStartDistance && inDistance < segmentStartDistance + segmentLength)
 				{
 					// Example: a chunk starts at 100 with waypoints 10 apart, and the query is
-					// 115. The second segment matches with num3 = 110, so the point lies 5 units
-					// along it.
-					float num5 = Mathf.Abs(num - num3);
-					Vector3 normalized = (position2 - position).normalized;
-					Vector3 result = position + normalized * num5;
-					return result;
+					// 115. The second segment matches with segmentStartDistance = 110, so the point
+					// lies 5 units along it.
+					float distanceAlongSegment = Mathf.Abs(inDistance - segmentStartDistance);
+					Vector3 direction = (segmentEnd - segmentStart).normalized;
+					return segmentStart + direction * distanceAlongSegment;
 				}
-				num3 += num4;
+				segmentStartDistance += segmentLength;
 			}
 			// The distance lay inside this chunk's range but in no segment of the requested lane.
 			// Side lanes can differ in length from the middle lane used for chunkDistance, so the
@@ -479,42 +471,42 @@ public class CChunk : MonoBehaviour
 	public float GetDistanceToPoint(Vector3 inPos, eLaneType inLaneType = eLaneType.eLaneMiddle)
 	{
 		int lanePoint = GetLanePoint(inPos);
-		float result = 0f;
-		float num = 0f;
-		float num2 = 0f;
+		float distance = 0f;
+		float wholeSegmentsDistance = 0f;
+		float distanceAlongSegment = 0f;
 		if (lanePoint != -1)
 		{
 			ArrayList lanePoints = GetLanePoints(inLaneType);
-			Vector3 position = ((Transform)lanePoints[lanePoint]).position;
-			Vector3 position2;
+			Vector3 segmentStart = ((Transform)lanePoints[lanePoint]).position;
+			Vector3 segmentEnd;
 			// On the last waypoint the segment end comes from the next chunk's first waypoint, so
 			// nextChunk must be set here.
 			if (lanePoint >= lanePoints.Count - 1)
 			{
-				ArrayList lanePoints2 = nextChunk.GetLanePoints(inLaneType);
-				position2 = ((Transform)lanePoints2[0]).position;
+				ArrayList nextLanePoints = nextChunk.GetLanePoints(inLaneType);
+				segmentEnd = ((Transform)nextLanePoints[0]).position;
 			}
 			else
 			{
-				position2 = ((Transform)lanePoints[lanePoint + 1]).position;
+				segmentEnd = ((Transform)lanePoints[lanePoint + 1]).position;
 			}
 			for (int i = 0; i < lanePoint; i++)
 			{
-				Vector3 position3 = ((Transform)lanePoints[i]).position;
-				Vector3 position4 = ((Transform)lanePoints[i + 1]).position;
-				float num3 = Vector3.Distance(position4, position3);
-				num += num3;
+				Vector3 point = ((Transform)lanePoints[i]).position;
+				Vector3 nextPoint = ((Transform)lanePoints[i + 1]).position;
+				float segmentLength = Vector3.Distance(nextPoint, point);
+				wholeSegmentsDistance += segmentLength;
 			}
-			Vector3 lhs = position - inPos;
-			Vector3 rhs = position2 - position;
+			Vector3 offset = segmentStart - inPos;
+			Vector3 segment = segmentEnd - segmentStart;
 			// Projects the offset from the segment start onto the segment direction and takes the
 			// absolute value. The result is always added to the distance, whichever side of the
 			// waypoint the position is on.
-			num2 = Mathf.Abs(Vector3.Dot(lhs, rhs.normalized));
+			distanceAlongSegment = Mathf.Abs(Vector3.Dot(offset, segment.normalized));
 			// Total distance from the track start: earlier chunks, then whole segments before
 			// lanePoint, then the part of the current segment.
-			result = num + m_distanceTillThisChunk + num2;
+			distance = wholeSegmentsDistance + m_distanceTillThisChunk + distanceAlongSegment;
 		}
-		return result;
+		return distance;
 	}
 }
