@@ -184,8 +184,8 @@ public class AudioManager : MonoBehaviour
 
 	public void StopAllAudioSources()
 	{
-		var audioSources = m_AudioSources.Count;
-		for (int index = 0; index < audioSources; index++)
+		var sourceCount = m_AudioSources.Count;
+		for (int index = 0; index < sourceCount; index++)
 		{
 			AudioSourceComponent audiosource = m_AudioSources[index];
 			audiosource.StopAudio();

@@ -216,7 +216,7 @@ public class BikeSoundController : MonoBehaviour {
 	    
 	}
 
-	IEnumerator GearShift (float oldPitchFactor, float newPitchFactor, int m_geare, bool shiftUp, int newgear)
+	IEnumerator GearShift (float oldPitchFactor, float newPitchFactor, int oldGear, bool shiftUp, int newgear)
 	{
         m_shiftingGear = true;
 
@@ -236,7 +236,7 @@ public class BikeSoundController : MonoBehaviour {
                 pitchFactor = Mathf.Lerp(oldPitchFactor, 0, timer / m_gearShiftTime);
 
 
-                if (m_geare == 0)
+                if (oldGear == 0)
                     newPitch = Mathf.Lerp(m_lowPitch, m_highPitchFirst, pitchFactor);
                 else
                     newPitch = Mathf.Lerp(m_lowPitch, m_highPitchSecond, pitchFactor);

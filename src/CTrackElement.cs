@@ -33,8 +33,6 @@ public class CTrackElement : MonoBehaviour
 	
 	public void Reset()
 	{
-		Transform	transform	= this.transform;
-
 		// The rigidbody is destroyed before the pose is restored; it exists only while the piece
 		// is knocked about.
 		if(transform.gameObject.rigidbody	!= null)

@@ -16,9 +16,9 @@ public class CTrackElementSet : MonoBehaviour
 	public Sponsor[] m_Sponsors;
 	public int m_tesIndex;
 	
-	private CVehicle[] vehicleTransforms;
-    private CTrackElement[] obstacleTransforms;
-    private CTrackElement[] collectableTransforms;
+	private CVehicle[] m_vehicles;
+    private CTrackElement[] m_obstacles;
+    private CTrackElement[] m_collectables;
 	
 	private CChunk m_inChunk;
 	private int m_inNumChunks;
@@ -42,17 +42,17 @@ public class CTrackElementSet : MonoBehaviour
         {
             // Passing true also finds inactive children, which matters because Deinit deactivates
             // the containers right after these lookups.
-            vehicleTransforms = m_vehiclesContainer.transform.GetComponentsInChildren<CVehicle>(true);
+            m_vehicles = m_vehiclesContainer.transform.GetComponentsInChildren<CVehicle>(true);
         }
 		
         if (m_obstacleContainer != null)
         {            
-            obstacleTransforms = m_obstacleContainer.transform.GetComponentsInChildren<CTrackElement>(true);
+            m_obstacles = m_obstacleContainer.transform.GetComponentsInChildren<CTrackElement>(true);
         }
 		
         if (m_collectableContainer != null)
         {
-            collectableTransforms = m_collectableContainer.transform.GetComponentsInChildren<CTrackElement>(true);
+            m_collectables = m_collectableContainer.transform.GetComponentsInChildren<CTrackElement>(true);
         }
 		
 		// This runs after the lookups so the children are found first. Every direct child stays
@@ -75,24 +75,24 @@ public class CTrackElementSet : MonoBehaviour
 	
     void EnableVehicles()
     {
-		if (vehicleTransforms!=null)
+		if (m_vehicles!=null)
         {
             m_vehiclesContainer.SetActive(true);
             // Three separate passes: every vehicle is reset before any is initialised, and all are
             // initialised before any starts moving.
-            for (int i = 0; i < vehicleTransforms.Length; i++)
+            for (int i = 0; i < m_vehicles.Length; i++)
             {
-                vehicleTransforms[i].Reset();                
+                m_vehicles[i].Reset();                
             }
 			
-			for (int i = 0; i < vehicleTransforms.Length; i++)
+			for (int i = 0; i < m_vehicles.Length; i++)
             {
-                vehicleTransforms[i].Init(m_inChunk, m_inNumChunks);                
+                m_vehicles[i].Init(m_inChunk, m_inNumChunks);                
             }
 			
-            for (int i = 0; i < vehicleTransforms.Length; i++)
+            for (int i = 0; i < m_vehicles.Length; i++)
             {
-                vehicleTransforms[i].ActivateMovement();
+                m_vehicles[i].ActivateMovement();
             }
 			
         }        
@@ -109,24 +109,24 @@ public class CTrackElementSet : MonoBehaviour
 	
     void EnableObstacles()
     {
-        if (obstacleTransforms != null)
+        if (m_obstacles != null)
         {
             m_obstacleContainer.SetActive(true);
-            for (int i = 0; i < obstacleTransforms.Length; i++)
+            for (int i = 0; i < m_obstacles.Length; i++)
             {                
-                obstacleTransforms[i].Reset();
+                m_obstacles[i].Reset();
             }
         }
     }
 
     void EnableCollectables()
     {
-        if (collectableTransforms != null)
+        if (m_collectables != null)
         {
             m_collectableContainer.SetActive(true);
-            for (int i = 0; i < collectableTransforms.Length; i++)
+            for (int i = 0; i < m_collectables.Length; i++)
             {                
-                collectableTransforms[i].Reset();
+                m_collectables[i].Reset();
             }
         }
     }
@@ -163,11 +163,11 @@ public class CTrackElementSet : MonoBehaviour
 	/// </summary>
 	public void StopAllVehiclesFollowing(GameObject inGameObject)  
 	{
-		if (vehicleTransforms != null)
+		if (m_vehicles != null)
         {
-			for(int i = 0; i<vehicleTransforms.Length; i++)
+			for(int i = 0; i<m_vehicles.Length; i++)
 			{
-				CVehicle vehicle = vehicleTransforms[i];
+				CVehicle vehicle = m_vehicles[i];
 				Vector3 direction = inGameObject.transform.position - vehicle.transform.position;
 				float dotDir = Vector3.Dot(direction, inGameObject.transform.forward);
 				if(dotDir >= -1f)

@@ -63,7 +63,7 @@ public class CVehicle : MonoBehaviour
 		// before the lane's last point, so segment + 1 exists.
 		int segment = inChunk.GetLanePoint(m_transform.position);
 		float nearest = float.MaxValue;
-		for (int i = 0; i <= 4; i++)
+		for (int i = 0; i <= (int)CChunk.eLaneType.eLaneRightMost; i++)
 		{
 			ArrayList points = inChunk.GetLanePoints((CChunk.eLaneType)i);
 			Vector3 from = ((Transform)points[segment]).position, along = ((Transform)points[segment + 1]).position - from;

@@ -108,14 +108,14 @@ public class CrashSceneController : MonoBehaviour {
 			{
 				// Direction is taken before the marker moves to the ragdoll root, so it lags one
 				// step behind.
-				Vector3 crashPosition = m_crashPositionGaObj.transform.position - m_mianCamera.transform.position;
+				Vector3 toCrash = m_crashPositionGaObj.transform.position - m_mianCamera.transform.position;
 				m_crashPositionGaObj.transform.position = m_biped.m_ragdollHierarchy[0].position;
 
 				// For the first 0.4 s the camera only orbits, then it also turns toward the crash
 				// and eases to 1 unit above it.
 				if (timeElapsed > 0.4f)
 				{
-					m_mianCamera.transform.forward = Vector3.Lerp(m_mianCamera.transform.forward, crashPosition, Time.fixedDeltaTime*0.5f);
+					m_mianCamera.transform.forward = Vector3.Lerp(m_mianCamera.transform.forward, toCrash, Time.fixedDeltaTime*0.5f);
 
 					Vector3 l_camPosLerped = new Vector3(m_mianCamera.transform.position.x, m_crashPositionGaObj.transform.position.y + 1f, m_mianCamera.transform.position.z);
 
@@ -195,18 +195,18 @@ public class CrashSceneController : MonoBehaviour {
 		m_bikeFollower.enabled = false;
 
 
-		Rigidbody rider_Rigidbody = m_bikeController.rigidbody;
+		Rigidbody bikeRigidbody = m_bikeController.rigidbody;
 
-		rider_Rigidbody.velocity = new Vector3(0, 0, 0);
+		bikeRigidbody.velocity = new Vector3(0, 0, 0);
 
 		// Zeroing the centre of mass makes the added torques spin the bike about its origin.
-		rider_Rigidbody.centerOfMass = new Vector3(0, 0, 0);
+		bikeRigidbody.centerOfMass = new Vector3(0, 0, 0);
 
-		rider_Rigidbody.AddRelativeForce(Vector3.right * 5.0f , ForceMode.VelocityChange);
+		bikeRigidbody.AddRelativeForce(Vector3.right * 5.0f , ForceMode.VelocityChange);
 
-		rider_Rigidbody.AddRelativeTorque(Vector3.right * 900.0f);
+		bikeRigidbody.AddRelativeTorque(Vector3.right * 900.0f);
 
-		rider_Rigidbody.AddRelativeTorque(Vector3.up * 900.0f);
+		bikeRigidbody.AddRelativeTorque(Vector3.up * 900.0f);
 		
 		m_biped.EnableRagdoll();
 		m_biped.m_ragdollHierarchy[0].rigidbody.AddRelativeForce(Vector3.up * 70.0f , ForceMode.VelocityChange);

@@ -173,7 +173,6 @@ public class Helicopter : MonoBehaviour
 		m_currentLanepoint							= NearestPointtoBike;
 
 		//Initial heli pos is at the lane point just before the bike's nearest lane point
-		Transform prevTransform						= m_lanePoints[m_currentLanepoint-1] as Transform;
 		Vector3   p1								= (m_lanePoints[m_currentLanepoint-1] as Transform).position;
 		Vector3   p2								= (m_lanePoints[m_currentLanepoint] as Transform).position;
 		// Starts one lane point behind the bike's nearest point and faces along the lane, so the
@@ -232,18 +231,18 @@ public class Helicopter : MonoBehaviour
 		}
 
 		//Find distance between Copter and Bike
-		Vector3 bikePos								= m_transform.position;
+		Vector3 copterPosAtBikeHeight				= m_transform.position;
 		// This is the copter's position at the bike's height, so the distance and dot product
 		// below ignore altitude.
-		bikePos.y									= m_bikeController.transform.position.y;
+		copterPosAtBikeHeight.y						= m_bikeController.transform.position.y;
 
-		Vector3 vectorToBike						= (m_bikeController.transform.position-bikePos);
+		Vector3 vectorToBike						= (m_bikeController.transform.position-copterPosAtBikeHeight);
 		m_distanceToBike							= vectorToBike.magnitude;
-		float val									= Vector3.Dot(vectorToBike, m_bikeController.transform.forward);
+		float forwardDot							= Vector3.Dot(vectorToBike, m_bikeController.transform.forward);
 
 		// A margin of -1 rather than 0 keeps the direction from flipping back and forth while the
 		// copter is level with the bike.
-		if (val < -1.0f)
+		if (forwardDot < -1.0f)
 		{
 			m_copterDirection						= e_CopterDirection.e_CopterDirection_FrontOfBike;
 		}
@@ -302,18 +301,18 @@ public class Helicopter : MonoBehaviour
 			DestroyOnTunnelEnter(2.0f);
 		}
 		
-		Vector3 m_destination							= nextNavpoint.position;
+		Vector3 destination								= nextNavpoint.position;
 
 		// Above attack height, or while leaving by the tunnel, it aims for lane height plus the
 		// offset. Otherwise it holds its current height, so it never sinks below attack height.
 		if (m_transform.position.y > m_minDistFromGrndToAttack || m_copterState == e_CopterState.eCopterState_TunnelEnter || m_copterState == e_CopterState.eCopterState_Exit)
 		{
-			m_destination.y                             = nextNavpoint.position.y + m_yOffsetToLanepoint;
+			destination.y                               = nextNavpoint.position.y + m_yOffsetToLanepoint;
 			direction.y                                 = direction.y + m_yOffsetToLanepoint;
 		}
 		else
 		{
-			m_destination.y                             = m_transform.position.y;
+			destination.y                               = m_transform.position.y;
 			direction.y                                 = m_transform.position.y;
 		}
 		
@@ -321,8 +320,8 @@ public class Helicopter : MonoBehaviour
 		// up.
 		if (m_copterState == e_CopterState.eCopterState_Exit || m_copterState == e_CopterState.eCopterState_TunnelEnter)
 		{
-			m_destination.x							= m_transform.position.x;
-			m_destination.z							= m_transform.position.z;
+			destination.x							= m_transform.position.x;
+			destination.z							= m_transform.position.z;
 		}
 
 		//Update preview
@@ -335,7 +334,7 @@ public class Helicopter : MonoBehaviour
 
 		if (m_copterState != e_CopterState.eCopterState_StayBeforeExit)
 		{
-			m_transform.position					= Vector3.MoveTowards(m_transform.position, m_destination, Time.fixedDeltaTime * m_speed);
+			m_transform.position					= Vector3.MoveTowards(m_transform.position, destination, Time.fixedDeltaTime * m_speed);
 
 			Vector3 RelativeVectorPosition			= m_bikeController.transform.position - 	m_transform.position;
 			Quaternion newRotation					= Quaternion.LookRotation(RelativeVectorPosition);
@@ -489,8 +488,8 @@ public class Helicopter : MonoBehaviour
 		m_rocket.rigidbody.angularVelocity				= Vector3.zero;
 
 		// The force scales with bike speed: at a speed of 120 the factor is 10 times vTowards.
-		float bikeSpeed = m_bikeController.m_currentSpeed * 10 / 120;
-		m_rocket.rigidbody.AddForce(vTowards*bikeSpeed, ForceMode.Acceleration);
+		float forceFactor = m_bikeController.m_currentSpeed * 10 / 120;
+		m_rocket.rigidbody.AddForce(vTowards*forceFactor, ForceMode.Acceleration);
 		
 		m_copterState									= e_CopterState.eCopterState_StayBeforeExit;
 		m_rocketTarget.SetActive(false);

@@ -47,8 +47,8 @@ public class HelicopterAttack : MonoBehaviour
 			if (!m_bikeController.m_isInTunnel &&  !m_bikeController.m_headStartActive && !m_triggerCatcher.IsPlayerCrashed())
 			{
 				m_helicopter.SetActive(true);
-				// Random.Range(0, 2) gives 0 or 1, one attack type each.
-				m_heli.Init((CHeli.eAttackType)Random.Range(0, 2), this);
+				// Random.Range(0, AT_COUNT) gives 0 or 1, one attack type each.
+				m_heli.Init((CHeli.eAttackType)Random.Range(0, (int)CHeli.eAttackType.AT_COUNT), this);
 			}
 			m_triggerTime = m_spawnTimeDelaySinceLastSpawn;
 		}

@@ -81,19 +81,19 @@ public class Sonic : MonoBehaviour
             Vector3 sourcePoint = new Vector3(m_bikeTransform.position.x, m_bikeTransform.position.y + 3, m_bikeTransform.position.z);
             // A ray that hits nothing leaves its distance at the full 36, so an open side counts
             // as the most room.
-            float distance = 36f;
+            float leftDistance = 36f;
             if (Physics.Raycast(sourcePoint, -m_bikeTransform.right, out leftplayerNearestPoint, 36f))
             {
-                distance = Vector3.Distance(sourcePoint, leftplayerNearestPoint.point);
+                leftDistance = Vector3.Distance(sourcePoint, leftplayerNearestPoint.point);
             }
-            float oriDist = 36f;
+            float rightDistance = 36f;
             if (Physics.Raycast(sourcePoint, m_bikeTransform.right, out rightplayerNearestPoint, 36f))
             {
-                oriDist = Vector3.Distance(sourcePoint, rightplayerNearestPoint.point);
+                rightDistance = Vector3.Distance(sourcePoint, rightplayerNearestPoint.point);
             }
             // Vehicles are pushed toward the side with more room: positive local x when the right
             // is wider.
-            if (oriDist > distance)
+            if (rightDistance > leftDistance)
             {
                 if (!m_isShowingClearEffect)
                 {

@@ -40,16 +40,16 @@ public class SonicClear : MonoBehaviour
         m_bike = GameObject.FindGameObjectWithTag("Player");
         m_waypointList = new List<Transform>();
         CChunk currentChunk = m_bike.GetComponent<ChunkSensor>().m_currentChunk;
-        ArrayList arr = currentChunk.GetLanePoints(CChunk.eLaneType.eLaneMiddle);
+        ArrayList lanePoints = currentChunk.GetLanePoints(CChunk.eLaneType.eLaneMiddle);
         int bikeIndexPoint = currentChunk.GetLanePoint(m_bike.transform.position);
         int wayPointCount = 0;
         // Collects points from the bike's lane index to the end of the chunk, then from index 0 of
         // each next chunk, until the count is met or the chunks run out.
         while (currentChunk != null && m_clearWaypointCount > wayPointCount)
         {
-            while (bikeIndexPoint < arr.Count)
+            while (bikeIndexPoint < lanePoints.Count)
             {
-                m_waypointList.Add((Transform)arr[bikeIndexPoint]);
+                m_waypointList.Add((Transform)lanePoints[bikeIndexPoint]);
                 bikeIndexPoint++;
                 wayPointCount++;
                 if (m_clearWaypointCount <= wayPointCount)
@@ -59,7 +59,7 @@ public class SonicClear : MonoBehaviour
             if (currentChunk)
             {
                 
-                arr = currentChunk.GetLanePoints(CChunk.eLaneType.eLaneMiddle);
+                lanePoints = currentChunk.GetLanePoints(CChunk.eLaneType.eLaneMiddle);
                 bikeIndexPoint = 0;
                
             }

@@ -91,9 +91,9 @@ public class UITabButton : UITouchableElement
 				// Repeat calls keep the existing label.
 				if (m_labelRef != null) return;
 				//Create a new game object to hold UILabel as a child
-				GameObject labelRef = new GameObject ("Label");
-				labelRef.transform.parent = transform;
-				m_labelRef = labelRef.AddComponent<UILabel> ();
+				GameObject labelObject = new GameObject ("Label");
+				labelObject.transform.parent = transform;
+				m_labelRef = labelObject.AddComponent<UILabel> ();
 				//set some configs
 				setText (m_labelText);
 				m_labelRef.setFont (m_fontToUse);
