@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Job 1 (bike selection), with the crash, stumble, shield and restart joins of the bike.
+// Bike selection, with the crash, stumble, shield and restart joins of the bike.
 public class GameControllerTests
 {
 	GameObject m_bike, m_decoy, m_camera, m_police, m_heli, m_saveMeScreen;

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Rules and branches the jobs rest on: chunk geometry at and past a chunk's ends, the saved data
+// Rules and branches the game rests on: chunk geometry at and past a chunk's ends, the saved data
 // format's nesting, lifetime scores, track element sets, touch input and the object pool.
 public class RulesTests
 {
